@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BoostPlayerButton 
+{	
+	public AutoSpriteControlBase mButton;
+	public GameObject mNotSelected;
+	public GameObject mSelected;
+	public GameObject mGrey;
+	public SoundEffect mToggleOn;
+	public SoundEffect mToggleOff;
+	
+	// 0 normal, 1 selected, 2 greyed
+	public void Switch(int swiss)
+	{
+		// Any value outside 0 to 2 hides all three looks; unassigned looks are skipped.
+		if(this.mNotSelected != null)
+		{
+			this.mNotSelected.SetActive(swiss == 0);
+		}
+		if(this.mSelected != null)
+		{
+			this.mSelected.SetActive(swiss == 1);
+		}
+		
+		if(this.mGrey != null)
+		{
+			this.mGrey.SetActive(swiss == 2);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ButtonScrollPlayers : ButtonAction
+{
+	public SelectPlayerManager mManager;
+
+	public int mDir;
+
+	public override void InputAction(ref POINTER_INFO ptr)
+	{
+		// Does nothing without a manager; mDir is passed through unchanged.
+		if (ptr.evt == mEvent && !(ptr.targetObj != mButton) && !(mManager == null))
+		{
+			mManager.ScrollLeftRight(mDir);
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class ButtonToggleSound : ButtonAction
+{
+	public GameObject XXX;
+
+	public SoundEffect mON;
+
+	public SoundEffect mOFF;
+
+	public override void InputAction(ref POINTER_INFO ptr)
+	{
+		if (ptr.evt != mEvent || ptr.targetObj != mButton)
+		{
+			return;
+		}
+		// Music and sound effects both follow the music state: enabled music mutes everything,
+		// otherwise both are unmuted.
+		bool flag = EliasMusicManager.MusicEnabled;
+		EliasMusicManager.MuteMusic(flag);
+		SoundManager.Mute = flag;
+		if (flag)
+		{
+			if (mOFF != null)
+			{
+				mOFF.Play();
+			}
+		}
+		else if (mON != null)
+		{
+			mON.Play();
+		}
+	}
+
+	private void Update()
+	{
+		// XXX is shown exactly while sound is muted, rechecked every frame.
+		if (XXX.activeSelf != SoundManager.Mute)
+		{
+			XXX.SetActive(SoundManager.Mute);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Facebook.MiniJSON;
+
+/// <summary>
+/// Empty component; it holds no fields or behaviour.
+/// </summary>
+public class SignUpWithFacebook : MonoBehaviour
+{
+}
