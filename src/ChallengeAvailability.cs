@@ -1,5 +1,4 @@
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// Members take values 0 to 4 in listed order, starting with AVAILABLE.

@@ -240,12 +240,12 @@ public class GameLogic : MonoBehaviour
 
 	public static void ConfigScoreSummary()
 	{
-		ScoreSummaryManager.ScoreScreenConfig scoreScreenConfig = default(ScoreSummaryManager.ScoreScreenConfig);
+		ScoreSummaryManager.ScoreScreenConfig scoreScreenConfig = new ScoreSummaryManager.ScoreScreenConfig();
 		// The summary shows after the last shot or after a challenge miss.
 		scoreScreenConfig.showSummary = (GameLogic.mShotIndex >= GameLogic.mSessionData.mShots.Length - 1 || (!string.IsNullOrEmpty(GameLogic.mSessionID) && GameLogic.mShotScore <= 0.0));
 		if (GameLogic.mShotIndex < GameLogic.Instance.mIndicators.Length)
 		{
-			GameLogic.Instance.mIndicators[GameLogic.mShotIndex].Change((GameLogic.mShotScore <= 0.0) ? ScoreSummaryManager.ShotIndicator.FAIL : ScoreSummaryManager.ShotIndicator.SUCCESS);
+			GameLogic.Instance.mIndicators[GameLogic.mShotIndex].Change((GameLogic.mShotScore <= 0.0) ? ScoreSummaryManager.ShotIndicator.FAIL : ScoreSummaryManager.ShotIndicator.GOAL);
 		}
 		bool flag = !string.IsNullOrEmpty(GameLogic.mSessionID) && GameLogic.mShotScore <= 0.0;
 		if (scoreScreenConfig.showSummary)

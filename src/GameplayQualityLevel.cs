@@ -9,5 +9,6 @@ public enum GameplayQualityLevel
 	/// Low is 0, so it is the default of an unset field.
 	/// </summary>
 	Low,
+	Medium,
 	High
 }

@@ -85,6 +85,7 @@ public class PowerBar : MonoBehaviour {
     }
 
     public static void InputResult(double result) {
+        Instance.LInputResult(result);
     }
 
     private void LInputResult(double result) {

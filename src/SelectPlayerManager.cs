@@ -1,5 +1,4 @@
 using System;
-using P31RestKit;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -387,7 +386,7 @@ public class SelectPlayerManager : MonoBehaviour
 		}
 		else if (!this.mBoughtWithPoints)
 		{
-			TextScrollPopups.ScrollTextPopupRequest request = default(TextScrollPopups.ScrollTextPopupRequest);
+			TextScrollPopups.ScrollTextPopupRequest request = new TextScrollPopups.ScrollTextPopupRequest();
 			// When the device is offline, a generic message replaces the server error key.
 			if (Application.internetReachability == NetworkReachability.NotReachable)
 			{

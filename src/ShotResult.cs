@@ -1,14 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Server;
-using bc_Gameplay;
-using FreeJSON;
-
-using P31RestKit;
-
-using bc_Libraries.ConCommandSystem;
-
 [System.Serializable]
 public class PlayerInfo
 {

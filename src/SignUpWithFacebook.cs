@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Empty component; it holds no fields or behaviour.

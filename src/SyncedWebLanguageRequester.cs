@@ -199,9 +199,7 @@ public class SyncedWebLanguageRequester : MonoBehaviour {
 			return false;
 		}
 		
-		string Lang = PeldevioLanguageManager.UsedLanguage;
-		// The lookup uses the language name alone, while entries are added under "language_team"
-		// keys, so a match needs a key in that form.
+		string Lang = PeldevioLanguageManager.UsedLanguage +"_"+ TeamCentralControl.Team;
 		if(!Languages.ContainsKey(Lang))
 		{
 			return false;
@@ -226,7 +224,7 @@ public class SyncedWebLanguageRequester : MonoBehaviour {
 			return null;
 		}
 		
-		string Lang = PeldevioLanguageManager.UsedLanguage;
+		string Lang = PeldevioLanguageManager.UsedLanguage +"_"+ TeamCentralControl.Team;
 		if(!Languages.ContainsKey(Lang))
 		{
 			return null;
@@ -258,7 +256,7 @@ public class SyncedWebLanguageRequester : MonoBehaviour {
 		}
 		
 		// Fallback always reads English, independent of the language in use.
-		const string Lang = "English";
+		string Lang = "English_"+ TeamCentralControl.Team;
 		if(!Languages.ContainsKey(Lang))
 		{
 			return false;
@@ -283,7 +281,7 @@ public class SyncedWebLanguageRequester : MonoBehaviour {
 			return null;
 		}
 		
-		const string Lang = "English";
+		string Lang = "English_"+ TeamCentralControl.Team;
 		if(!Languages.ContainsKey(Lang))
 		{
 			return null;

@@ -1,0 +1,102 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// One per scene. Polite popups wait while an open popup has a higher importance and are shown
+/// highest first once none does.
+/// </summary>
+public class PopupManager : MonoBehaviour
+{
+	private static PopupManager Instance;
+
+	public Popup mNotification;
+	public SpriteText mNotificationText;
+
+	private List<Popup> mWaiting = new List<Popup>();
+	private List<Popup> mShown = new List<Popup>();
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public static void ViewPopup(Popup popup)
+	{
+		Instance.Show(popup, 0);
+	}
+
+	public static void PolitePopup(Popup popup)
+	{
+		PolitePopup(popup, 0);
+	}
+
+	public static void PolitePopup(Popup popup, int importance)
+	{
+		if(Instance.HighestOpen() > importance)
+		{
+			// Kept highest first; equal importance waits in request order.
+			Instance.mWaiting.Remove(popup);
+			popup.mImportance = importance;
+			int i = 0;
+			while(i < Instance.mWaiting.Count && Instance.mWaiting[i].mImportance >= importance)
+				i++;
+			Instance.mWaiting.Insert(i, popup);
+			return;
+		}
+		Instance.Show(popup, importance);
+	}
+
+	/// <summary>
+	/// Shows the scene's notification popup with the text and hides it after the time.
+	/// </summary>
+	public static void SendNotification(string text, float seconds)
+	{
+		if(Instance == null)
+			return;
+		Instance.Show(Instance.mNotification, 0);
+		Instance.mNotificationText.Text = text;
+		Instance.CancelInvoke("HideNotification");
+		Instance.Invoke("HideNotification", seconds);
+	}
+
+	void HideNotification()
+	{
+		mNotification.Deactivate();
+	}
+
+	/// <summary>
+	/// Shows the waiting popups, highest importance first, while no open popup outranks them.
+	/// </summary>
+	public static void ShowWaiting()
+	{
+		if(Instance == null)
+			return;
+		List<Popup> waiting = Instance.mWaiting;
+		while(waiting.Count > 0 && Instance.HighestOpen() <= waiting[0].mImportance)
+		{
+			Popup popup = waiting[0];
+			Instance.Show(popup, popup.mImportance);
+		}
+	}
+
+	private void Show(Popup popup, int importance)
+	{
+		mWaiting.Remove(popup);
+		popup.mImportance = importance;
+		if(!mShown.Contains(popup))
+			mShown.Add(popup);
+		popup.gameObject.SetActive(true);
+		// The first activation wakes the popup, and its Awake hides it again.
+		popup.gameObject.SetActive(true);
+	}
+
+	private int HighestOpen()
+	{
+		int highest = int.MinValue;
+		mShown.RemoveAll(p => p == null);
+		foreach(Popup p in mShown)
+			if(p.gameObject.activeSelf && p.mImportance > highest)
+				highest = p.mImportance;
+		return highest;
+	}
+}
