@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> sAll = new List<GameObject>();
 		internal readonly List<Component> mComponents = new List<Component>();
 		bool mActive = true, mDying;
+		internal bool mPrefab;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -24,7 +25,7 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)mComponents[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return mActive; } }
-		public bool activeInHierarchy { get { return !mDestroyed && !mDying && mActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return !mDestroyed && !mDying && mActive && !mPrefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value)
 		{

@@ -22,6 +22,9 @@ namespace UnityEngine
 		public static void RegisterScene(int index, string name, Action build) { sScenes[index] = (name, build); }
 		public static string SaveFolder { set { Application.sPersistentDataPath = value; } }
 
+		// A prefab: an asset outside the scenes (never woken or found, kept across loads); its clones are scene objects.
+		public static GameObject Prefab(string name) { return new GameObject(name) { mPrefab = true }; }
+
 		public static void SetMouse(Vector3 position, bool down) { Input.Set(position, down); }
 		public static void PressKey(KeyCode key) { Input.sKeysNext.Add(key); }
 		public static void ClickGUI(string label) { GUI.sClickNext = label; }
@@ -98,7 +101,7 @@ namespace UnityEngine
 		{
 			var (index, op) = sPendingLoad.Value;
 			sPendingLoad = null;
-			foreach (var go in GameObject.sAll.Where(g => g.transform.parent == null && !Object.sKept.Contains(g)).ToList()) Object.Kill(go);
+			foreach (var go in GameObject.sAll.Where(g => g.transform.parent == null && !g.mPrefab && !Object.sKept.Contains(g)).ToList()) Object.Kill(go);
 			Invoker.sList.RemoveAll(i => i.mTarget == null);
 			Application.loadedLevel = index;
 			Application.loadedLevelName = sScenes[index].name;

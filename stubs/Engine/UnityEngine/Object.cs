@@ -119,7 +119,7 @@ namespace UnityEngine
 			return n;
 		}
 
-		internal static List<Object> FindObjectsOfType(Type t)
+		public static Object[] FindObjectsOfType(Type t)
 		{
 			var r = new List<Object>();
 			foreach (var go in GameObject.sAll.ToArray())
@@ -128,7 +128,7 @@ namespace UnityEngine
 				if (t.IsInstanceOfType(go)) r.Add(go);
 				foreach (var c in go.mComponents) if (t.IsInstanceOfType(c)) r.Add(c);
 			}
-			return r;
+			return r.ToArray();
 		}
 	}
 }
