@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): legacy Animation with clips, states and animation events (no poses are sampled).
+// Stand-in for Unity's engine (UnityEngine): legacy Animation with clips, states, animation events and float curves
+// on script fields (SetCurve; no poses are sampled).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +15,8 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		public AnimationEvent[] events { get { return mEvents.ToArray(); } set { mEvents.Clear(); mEvents.AddRange(value); } }
 		public void AddEvent(AnimationEvent e) { mEvents.Add(e); }
+		internal readonly List<(string path, Type type, string field, AnimationCurve curve)> mCurves = new List<(string, Type, string, AnimationCurve)>();
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { mCurves.Add((relativePath, type, propertyName, curve)); }
 	}
 
 	public class AnimationEvent
@@ -99,6 +102,7 @@ namespace UnityEngine
 			float len = s.length, to = s.time + Time.deltaTime * s.speed;
 			bool loop = (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong) && len > 0;
 			FireBetween(s, s.mFired, Math.Min(to, len));
+			Sample(s, loop ? to % len : Math.Min(to, len));
 			while (loop && to >= len && s.mPlaying) { to -= len; FireBetween(s, -1f, to); }
 			if (!loop && to >= len && s.speed > 0)
 			{
@@ -106,6 +110,15 @@ namespace UnityEngine
 				to = len;
 			}
 			s.mTime = s.mFired = to;
+		}
+		// Writes each curve's value at time t into its field of the component at the curve's path.
+		void Sample(AnimationState s, float t)
+		{
+			foreach (var c in s.mClip.mCurves)
+			{
+				var target = (c.path == "" ? transform : transform.Find(c.path))?.GetComponent(c.type);
+				target?.GetType().GetField(c.field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.SetValue(target, c.curve.Evaluate(t));
+			}
 		}
 		void FireBetween(AnimationState s, float from, float to)
 		{
