@@ -1,6 +1,8 @@
 // The LoadingScene and Gameplay scenes as the editor would hold them: the game's components, placeholder art and
 // labels, clips with their events, button wiring. No logic of their own: what happens, happens in src/.
-// Typed play: each arrow takes a swipe from 1.425 s of its life on and is perfect at 1.5 s (see README).
+// Typed play: a shot starts (tutorial skipped, or Next shot) with its kick-off cartoon (1 s) and the initiation
+// (0.55 s); then the arrows come. An arrow takes a swipe from 1.425 s of its life on, perfect at 1.5 s; so with the
+// menu's shot sets (one arrow a second) the swipes are `wait 3`, `swipe`, then `wait 0.8`, `swipe` for each next one.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -58,7 +60,7 @@ public static partial class Scenes
 		// Ratings, one child per ResultRating; supporter tokens fly from the judged arrow to their target.
 		var feedback = Obj("Feedback");
 		var ratings = Add<IndicateIndex>(Obj("Ratings", feedback));
-		foreach (var r in Enum.GetNames(typeof(ResultRating))) Label(ratings.gameObject, r, r + "!");
+		foreach (var r in Enum.GetNames(typeof(ResultRating))) Label(ratings.gameObject, r, r + "!").gameObject.SetActive(false);
 		var target = Obj("TokenTarget", feedback);
 		target.transform.position = new Vector3(4f, 3f, 0f);
 		Add<FeedbackHandler>(feedback, f =>
@@ -115,7 +117,7 @@ public static partial class Scenes
 
 		// GameLogic: its initiation clip ends by starting the shot's arrows.
 		var logic = Obj("GameLogic");
-		var initiation = Anim(logic, Clip("anim_initiation", 0.49f, (0.49f, "StartSetNow")));
+		var initiation = Anim(logic, Clip("anim_initiation", 0.55f, (0.55f, "StartSetNow")));
 		var music = Add<StartMusic>(logic, m => m.mMusicID = "Music/Gameplay");
 		var game = Add<GameLogic>(logic, g =>
 		{
@@ -172,7 +174,7 @@ public static partial class Scenes
 	}
 
 	// Sound bank indices the scene's effects play (the menu scene's SoundBank holds them).
-	const int SwipeSound = 0, BoomSound = 0, TokenSound = 0, FireSound = 0, MissSound = 0, CountSound = 0, CartoonSound = 0;
+	const int SwipeSound = 5, BoomSound = 6, TokenSound = 7, FireSound = 8, MissSound = 9, CountSound = 10, CartoonSound = 11;
 
 	static SoundEffect Sfx(int index) { return new SoundEffect { mSound = new SoundPosition { mSoundIndex = index } }; }
 

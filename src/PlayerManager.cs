@@ -62,6 +62,7 @@ public class PlayerManager : MonoBehaviour {
 	{
 		mActiveItemGuids = activeItemGuids;
 		mCurrentPoints = currentPoints;
+		mForcePurchase = null;
 		for ( int i=0; i<Instance.mPlayers.Length; ++i)
 		{
 			// Unlock players through market items.

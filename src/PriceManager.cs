@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps each item's coin and points price from the server; an unknown item costs 0.
+/// Keeps each item's coin and points price from the server; an unknown item costs 0. The answer's owned
+/// items and the wallet's points then unlock the players.
 /// </summary>
 public static class PriceManager
 {
@@ -32,6 +33,13 @@ public static class PriceManager
 			mPrices[id] = int.Parse(item["Price"].ToString());
 			mPointPrices[id] = int.Parse(item["PointsPrice"].ToString());
 		}
+
+		// The owned items and the points unlock the players.
+		List<string> owned = new List<string>();
+		if(result.Data.ContainsKey("OwnedItems"))
+			foreach(object id in (List<object>)result.Data["OwnedItems"])
+				owned.Add(id.ToString());
+		PlayerManager.UpdatePlayers(owned, Wallet.Points);
 	}
 
 	public static int Get(string itemId)

@@ -35,7 +35,9 @@ namespace UnityEngine
 		public string name;
 		internal float mTime;
 		public float speed = 1f;
-		public float time { get { return mTime; } set { mTime = mFired = value; } }
+		internal Animation mOwner;
+		// Setting the time of a playing state shows its curves' values there at once.
+		public float time { get { return mTime; } set { mTime = mFired = value; if (mPlaying) mOwner.Sample(this, Math.Min(value, length)); } }
 		internal WrapMode wrapMode;
 		public AnimationClip clip { get { return mClip; } }
 		public float length { get { return mClip.length; } }
@@ -62,7 +64,7 @@ namespace UnityEngine
 				return mStates;
 			}
 		}
-		void Add(AnimationClip c, string name) { States[name] = new AnimationState { mClip = c, name = name, wrapMode = c.wrapMode }; }
+		void Add(AnimationClip c, string name) { States[name] = new AnimationState { mClip = c, name = name, wrapMode = c.wrapMode, mOwner = this }; }
 
 		public AnimationState this[string name] { get { return States.TryGetValue(name, out var s) ? s : null; } }
 		public void AddClip(AnimationClip c, string name)
@@ -112,7 +114,7 @@ namespace UnityEngine
 			s.mTime = s.mFired = to;
 		}
 		// Writes each curve's value at time t into its field of the component at the curve's path.
-		void Sample(AnimationState s, float t)
+		internal void Sample(AnimationState s, float t)
 		{
 			foreach (var c in s.mClip.mCurves)
 			{
