@@ -98,11 +98,21 @@ public static class Start
 			+ "\npopups: " + string.Join(", ", popups) + "\ntexts: " + string.Join(" | ", Texts(null));
 	}
 
-	// Active objects by name, or by the end of their path ("Screen/Button").
+	// Active objects by name, or by the end of their path ("Screen/Button"); in a scroll list, the snapped item's.
 	public static GameObject Find(string name)
 	{
 		return Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject)
-			.FirstOrDefault(g => g.name == name || Path(g).EndsWith("/" + name));
+			.Where(g => g.name == name || Path(g).EndsWith("/" + name)).OrderBy(g => Snapped(g) ? 0 : 1).FirstOrDefault();
+	}
+
+	static bool Snapped(GameObject g)
+	{
+		for (var t = g.transform; t.parent != null; t = t.parent)
+		{
+			var snapped = t.parent.GetComponent<UIScrollList>()?.SnappedItem;
+			if (snapped != null && snapped.gameObject != t.gameObject) return false;
+		}
+		return true;
 	}
 
 	static string Path(GameObject g) { return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name; }
@@ -115,6 +125,8 @@ public static class Start
 	public static List<string> Texts(GameObject root)
 	{
 		var texts = root == null ? Object.FindObjectsOfType(typeof(SpriteText)).Cast<SpriteText>() : root.GetComponentsInChildren<SpriteText>();
-		return texts.Select(t => t.Text).Where(t => !string.IsNullOrEmpty(t)).ToList();
+		var fields = root == null ? Object.FindObjectsOfType(typeof(UITextField)).Cast<UITextField>() : root.GetComponentsInChildren<UITextField>();
+		return texts.Where(t => t.GetComponent<Renderer>()?.enabled != false).Select(t => t.Text)
+			.Concat(fields.Select(f => f.Text)).Where(t => !string.IsNullOrEmpty(t)).ToList();
 	}
 }
