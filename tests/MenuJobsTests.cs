@@ -148,13 +148,15 @@ public class MenuJobsTests
 	[Fact]
 	public void Job07_UnlockChallenge()
 	{
-		// A new account is not qualified for the cup's running league; the list: City Derby, Spring Trophy, Gala Night.
-		var o = Run(SignUp(NewEmail()) + "; press PlayButton; wait 3; press ToastOKButton; wait 1; press ChallengeRight; press ChallengeRight; wait 1; look; press BuyChallengeButton; wait 1; press SmallChoiceB; wait 3; look");
-		Assert.Contains("[popup] Toast: New challenges | New challenges are available!", o);
-		Assert.Contains("Unlock for | 200", o);
+		// The list: Champions Cup, City Derby, Spring Trophy, Gala Night (locked, 600 tokens).
+		const string ToGala = "; press PlayButton; wait 3; press ToastOKButton; wait 1; press ToastOKButton; wait 1; press ChallengeRight; press ChallengeRight; press ChallengeRight; wait 1; look; press BuyChallengeButton; wait 1";
+		var o = Run(SignInDemo + ToGala + "; press SmallChoiceB; wait 3; look");
+		Assert.Contains("Unlock for | 600", o);
 		Assert.Contains("[popup] SmallChoicePopup: Unlock Gala Night? | No | Yes", o);
 		Assert.Contains("Purchase of item 'pass-gala' succeeded", o);
 		Assert.DoesNotContain("[locked]", o.Substring(o.IndexOf("succeeded")));
+		// A new account's 500 tokens are too few: the get-tokens screen opens.
+		Assert.Equal("_07GetTokens", Screens(Run(SignUp(NewEmail()) + ToGala + "; look")).Last());
 	}
 
 	[Fact]
