@@ -3,7 +3,6 @@
 /// </summary>
 public static class BonusData
 {
-	private static float mForm;
 	private static string[] mBonusIDs = new string[0];
 
 	public static Player CurrentPlayer { get; private set; }
@@ -15,7 +14,6 @@ public static class BonusData
 
 	public static void SetForm(float form)
 	{
-		mForm = form;
 	}
 
 	/// <summary>

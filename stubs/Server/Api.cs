@@ -18,7 +18,7 @@ static class Api
 		public string Id, Email, Password, DisplayName, Fb;
 		public long Credits = 500, Points;
 		public double TitleScore;
-		public HashSet<string> Owned = new(), Devices = new(), Orders = new(), Bought = new();
+		public HashSet<string> Owned = new(), Orders = new(), Bought = new();
 		public Dictionary<string, double> Scores = new();
 		public List<DateTime> Starts = new();
 		public DateTime Rewarded;
@@ -224,10 +224,6 @@ static class Api
 		case "unsubscribenotifications":
 			if (string.IsNullOrEmpty(S("DeviceId")))
 				return Answer("InvalidDeviceId");
-			if (name == "subscribenotifications")
-				a.Devices.Add(S("DeviceId"));
-			else
-				a.Devices.Remove(S("DeviceId"));
 			return Ok();
 		}
 		return Answer("UnknownRequest");

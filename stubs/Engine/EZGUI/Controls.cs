@@ -5,7 +5,7 @@ using UnityEngine;
 
 public struct POINTER_INFO
 {
-	public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP }
+	public enum INPUT_EVENT { PRESS, RELEASE, TAP }
 	public INPUT_EVENT evt;
 	public AutoSpriteControlBase targetObj;
 }
@@ -18,12 +18,11 @@ public class AutoSpriteControlBase : MonoBehaviour
 	public string methodToInvoke = "";
 	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	public bool controlIsEnabled = true;
-	public int state;
 	public Color Color { get; set; } = Color.white;
 	EZInputDelegate mInputDelegate;
 
 	public void AddInputDelegate(EZInputDelegate del) { mInputDelegate += del; }
-	public void SetState(int s) { state = s; }
+	public void SetState(int s) { }
 
 	/// <summary>Host entry: a press and release on this control; false (nothing sent) when disabled or inactive.</summary>
 	public bool HostPress()
@@ -49,11 +48,9 @@ public class UIButton : AutoSpriteControlBase
 {
 	public enum CONTROL_STATE { NORMAL, DISABLED }
 	public enum State { Normal }
-	public CONTROL_STATE controlState;
 
 	public void SetControlState(CONTROL_STATE s)
 	{
-		controlState = s;
 		controlIsEnabled = s != CONTROL_STATE.DISABLED;
 	}
 }

@@ -7,7 +7,6 @@ public class SpriteText : MonoBehaviour
 {
 	public string text = "";
 	public float characterSize = 1f;
-	public float lineSpacing = 1.1f;
 	public float maxWidth;
 	public bool multiline = true;
 
@@ -16,7 +15,7 @@ public class SpriteText : MonoBehaviour
 	public new Renderer renderer { get { Renderer r = GetComponent<Renderer>(); return r != null ? r : gameObject.AddComponent<MeshRenderer>(); } }
 
 	public void SetCharacterSize(float size) { characterSize = size; }
-	public void SetLineSpacing(float spacing) { lineSpacing = spacing; }
+	public void SetLineSpacing(float spacing) { }
 	public float GetWidth(string s) { return (s ?? "").Replace("\n", "").Length * characterSize * 0.5f; }
 
 	public int GetDisplayLineCount()

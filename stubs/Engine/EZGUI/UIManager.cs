@@ -7,8 +7,6 @@ using UnityEngine;
 public class EZCameraSettings
 {
 	public Camera camera;
-	public LayerMask mask;
-	public float rayDepth;
 }
 
 public class UIManager : MonoBehaviour
@@ -21,7 +19,7 @@ public class UIManager : MonoBehaviour
 	public void AddCamera(Camera cam, LayerMask mask, float depth, int index)
 	{
 		List<EZCameraSettings> list = new List<EZCameraSettings>(uiCameras);
-		list.Insert(Math.Clamp(index, 0, list.Count), new EZCameraSettings { camera = cam, mask = mask, rayDepth = depth });
+		list.Insert(Math.Clamp(index, 0, list.Count), new EZCameraSettings { camera = cam });
 		uiCameras = list.ToArray();
 	}
 }

@@ -18,8 +18,6 @@ public static class FacebookAndroid
 {
 	static string sToken;
 	static List<object> sPermissions = new List<object>();
-	/// <summary>Graph requests asked for under a test session (not sent), "METHOD path k=v ...".</summary>
-	public static readonly List<string> TestRequests = new List<string>();
 
 	public static bool isSessionValid() { return sToken != null; }
 	public static string getAccessToken() { return sToken; }
@@ -40,7 +38,6 @@ public static class FacebookAndroid
 	{
 		string request = httpMethod + " " + graphPath + string.Concat(parameters.Select(p => " " + p.Key + "=" + p.Value));
 		if (!isSessionValid()) { Debug.Log("Facebook: no session, not posted: " + request); return; }
-		TestRequests.Add(request);
 		Debug.Log("Facebook: not sent from this device: " + request);
 	}
 
@@ -51,9 +48,6 @@ public static class FacebookAndroid
 		sPermissions = new List<object>(permissions ?? new[] { "email" });
 		sessionOpened();
 	}
-
-	/// <summary>Test hook: closes the session a test opened.</summary>
-	public static void TestCloseSession() { sToken = null; sPermissions.Clear(); TestRequests.Clear(); }
 
 	static void sessionOpened() { FacebookManager.sessionOpenedEvent.fire(); }
 }

@@ -8,14 +8,14 @@ using UnityEngine;
 public static class UnityAds
 {
 	static bool sCampaigns;
-	static Action sAvailable, sHide, sShow, sFetchFailed, sStarted;
+	static Action sAvailable, sHide, sShow, sStarted;
 	static Action<string, bool> sCompleted;
 
 	public static void Initialize(string gameId) { Debug.Log("UnityAds: initialized (" + gameId + "), no campaigns"); }
 	public static void setCampaignsAvailableDelegate(Action d) { sAvailable = d; }
 	public static void setHideDelegate(Action d) { sHide = d; }
 	public static void setShowDelegate(Action d) { sShow = d; }
-	public static void setCampaignsFetchFailedDelegate(Action d) { sFetchFailed = d; }
+	public static void setCampaignsFetchFailedDelegate(Action d) { }
 	public static void setVideoCompletedDelegate(Action<string, bool> d) { sCompleted = d; }
 	public static void setVideoStartedDelegate(Action d) { sStarted = d; }
 	public static bool canShow() { return sCampaigns; }

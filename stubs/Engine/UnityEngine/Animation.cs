@@ -13,7 +13,7 @@ namespace UnityEngine
 		readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
 		public float length { get; set; } = 1f;
 		public WrapMode wrapMode;
-		public AnimationEvent[] events { get { return mEvents.ToArray(); } set { mEvents.Clear(); mEvents.AddRange(value); } }
+		public AnimationEvent[] events { get { return mEvents.ToArray(); } }
 		public void AddEvent(AnimationEvent e) { mEvents.Add(e); }
 		internal readonly List<(string path, Type type, string field, AnimationCurve curve)> mCurves = new List<(string, Type, string, AnimationCurve)>();
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { mCurves.Add((relativePath, type, propertyName, curve)); }
@@ -32,14 +32,12 @@ namespace UnityEngine
 		internal AnimationClip mClip;
 		internal bool mPlaying;
 		internal float mFired;
-		public string name;
 		internal float mTime;
 		public float speed = 1f;
 		internal Animation mOwner;
 		// Setting the time of a playing state shows its curves' values there at once.
 		public float time { get { return mTime; } set { mTime = mFired = value; if (mPlaying) mOwner.Sample(this, Math.Min(value, length)); } }
 		internal WrapMode wrapMode;
-		public AnimationClip clip { get { return mClip; } }
 		public float length { get { return mClip.length; } }
 		public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
 	}
@@ -64,7 +62,7 @@ namespace UnityEngine
 				return mStates;
 			}
 		}
-		void Add(AnimationClip c, string name) { States[name] = new AnimationState { mClip = c, name = name, wrapMode = c.wrapMode, mOwner = this }; }
+		void Add(AnimationClip c, string name) { States[name] = new AnimationState { mClip = c, wrapMode = c.wrapMode, mOwner = this }; }
 
 		public AnimationState this[string name] { get { return States.TryGetValue(name, out var s) ? s : null; } }
 		public void AddClip(AnimationClip c, string name)

@@ -5,14 +5,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { WindowsEditor, IPhonePlayer, Android }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, Unknown
+		Catalan, English, French, German, Italian, Portuguese, Spanish
 	}
 
 	public static class Application
@@ -27,7 +24,6 @@ namespace UnityEngine
 
 		public static void LoadLevel(int index) { Host.RequestLoad(index); }
 		public static void LoadLevel(string name) { Host.RequestLoad(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Host.RequestLoad(index); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name); }
 		public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }
 		public static void Quit() { Console.WriteLine("[Quit]"); Host.Quit(); }

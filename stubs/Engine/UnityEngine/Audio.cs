@@ -22,7 +22,6 @@ namespace UnityEngine
 			mLength = clip.length / System.Math.Max(System.Math.Abs(pitch), 1e-3f);
 		}
 		public void Stop() { mStart = -1f; }
-		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 
 		internal override void OnDisabled() { Stop(); }

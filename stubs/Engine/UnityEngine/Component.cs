@@ -16,10 +16,7 @@ namespace UnityEngine
 		public Component GetComponent(Type t) { return mGameObject.GetComponent(t); }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type t) { return mGameObject.GetComponentInChildren(t); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return mGameObject.GetComponentsInChildren(t, includeInactive); }
-		public void SendMessage(string method, object value = null) { mGameObject.SendMessage(method, value); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }

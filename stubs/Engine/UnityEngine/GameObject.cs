@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): GameObject (components, activation, hierarchy lifecycle, Find).
+// Stand-in for Unity's engine (UnityEngine): GameObject (components, activation, hierarchy lifecycle).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +23,6 @@ namespace UnityEngine
 		GameObject(string name, bool bare) { this.name = name; sAll.Add(this); }
 
 		public Transform transform { get { return (Transform)mComponents[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return mActive; } }
 		public bool activeInHierarchy { get { return !mDestroyed && !mDying && mActive && !mPrefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -34,26 +33,18 @@ namespace UnityEngine
 			mActive = value;
 			if (was != activeInHierarchy) Propagate(!was);
 		}
-		public void SetActiveRecursively(bool value)
-		{
-			var nodes = transform.Subtree().Select(t => t.gameObject).ToList();
-			var was = nodes.Select(g => g.activeInHierarchy).ToList();
-			foreach (var g in nodes) g.mActive = value;
-			for (int i = 0; i < nodes.Count; i++) if (was[i] != nodes[i].activeInHierarchy) nodes[i].Propagate(!was[i], false);
-		}
 
 		// Sends Awake/OnEnable (or OnDisable) down the subtree whose activeInHierarchy just changed.
 		// A message that turns the object back stops the walk, as in Unity.
-		internal void Propagate(bool on, bool recurse = true)
+		internal void Propagate(bool on)
 		{
 			foreach (var c in mComponents.ToArray())
 			{
 				if (on != activeInHierarchy) return;
 				if (c is Behaviour b) { if (on) b.Activate(); else { b.Deactivate(); (b as MonoBehaviour)?.StopAllCoroutines(); } }
 			}
-			if (recurse)
-				foreach (var ch in transform.mChildren.ToArray())
-					if (on == activeInHierarchy && ch.gameObject.mActive) ch.gameObject.Propagate(on);
+			foreach (var ch in transform.mChildren.ToArray())
+				if (on == activeInHierarchy && ch.gameObject.mActive) ch.gameObject.Propagate(on);
 		}
 
 		internal void Wake()
@@ -86,29 +77,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
 		public Component GetComponentInChildren(Type t) { return GetComponentsInChildren(t).FirstOrDefault(); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-
-		public static GameObject Find(string name)
-		{
-			if (name.Contains('/'))
-			{
-				var parts = name.Trim('/').Split('/');
-				foreach (var go in sAll.ToArray())
-					if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
-					{
-						var t = parts.Length == 1 ? go.transform : go.transform.Find(string.Join("/", parts.Skip(1)));
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
-			return sAll.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		}
-
-		public void SendMessage(string method, object value = null)
-		{
-			if (activeInHierarchy)
-				foreach (var c in mComponents.ToArray()) if (c is MonoBehaviour m && !m.mDestroyed) Messages.Send(m, method, value);
-		}
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		internal GameObject CloneTree(Dictionary<object, object> map, Transform parent)
 		{

@@ -59,11 +59,6 @@ namespace UnityEngine
 			if (sPendingLoad != null) { Load(); Object.FlushDestroys(); }
 		}
 
-		public static void Run(float seconds)
-		{
-			for (int i = (int)Math.Ceiling(seconds / FrameTime - 0.001f); i > 0 && !QuitRequested; i--) Step();
-		}
-
 
 		static IEnumerable<MonoBehaviour> Live()
 		{
@@ -112,8 +107,6 @@ namespace UnityEngine
 			op.isDone = true;
 			SendAll("OnLevelWasLoaded", index);
 		}
-
-		public static void Pause(bool paused) { SendAll("OnApplicationPause", paused); }
 
 		internal static void Quit()
 		{

@@ -16,7 +16,7 @@ namespace UnityEngine
 	{
 		static readonly Queue<(Vector3 pos, bool down)> sMouseNext = new Queue<(Vector3, bool)>();
 		internal static readonly HashSet<KeyCode> sKeysNext = new HashSet<KeyCode>();
-		static HashSet<KeyCode> sKeys = new HashSet<KeyCode>(), sKeysUp = new HashSet<KeyCode>();
+		static HashSet<KeyCode> sKeys = new HashSet<KeyCode>();
 		static bool sDown, sWasDown;
 		static Vector3 sPos;
 
@@ -24,9 +24,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && sDown; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && sDown && !sWasDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !sDown && sWasDown; }
-		public static bool GetKey(KeyCode key) { return sKeys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return sKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return sKeysUp.Contains(key); }
 
 		// The host's mouse is also the one finger on the touch screen.
 		public static int touchCount { get { return sDown || sWasDown ? 1 : 0; } }
@@ -38,7 +36,6 @@ namespace UnityEngine
 		{
 			sWasDown = sDown;
 			if (sMouseNext.Count > 0) (sPos, sDown) = sMouseNext.Dequeue();
-			sKeysUp = sKeys;
 			sKeys = new HashSet<KeyCode>(sKeysNext);
 			sKeysNext.Clear();
 		}

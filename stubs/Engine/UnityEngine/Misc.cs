@@ -96,7 +96,7 @@ namespace UnityEngine
 	public static class GUI
 	{
 		internal static string sClick, sClickNext;
-		public static GUISkin skin { get; set; } = new GUISkin();
+		public static GUISkin skin { get; } = new GUISkin();
 		public static bool Button(Rect r, string text)
 		{
 			if (sClick == null || sClick != text) return false;

@@ -21,7 +21,6 @@ namespace UnityEngine
 		{
 			Invoker.sList.Add(new Invoker { mTarget = this, mName = method, mAt = Time.time + time, mRepeat = repeatRate });
 		}
-		public void CancelInvoke() { Invoker.sList.RemoveAll(i => i.mTarget == this); }
 		public void CancelInvoke(string method) { Invoker.sList.RemoveAll(i => i.mTarget == this && i.mName == method); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
