@@ -30,15 +30,7 @@ public class MenuJobsTests
 	// The screens that `look` reported, in order.
 	static string[] Screens(string output) { return Regex.Matches(output, "^screen: (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray(); }
 
-	static string RunAt(string url, string actions)
-	{
-		var p = Play.Launch("Example.dll", url + " " + Save());
-		var output = p.StandardOutput.ReadToEndAsync();
-		foreach (var a in (actions + "; quit").Split("; ")) p.StandardInput.WriteLine(a);
-		p.StandardInput.Close();
-		if (!p.WaitForExit(120000)) p.Kill();
-		return output.Result;
-	}
+	static string RunAt(string url, string actions) { return Play.Run(url, actions.Split("; ")); }
 
 	[Fact]
 	public void Job01_StartAndConnect()

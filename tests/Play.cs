@@ -53,10 +53,12 @@ public static class Play
 	}
 
 	// Runs the start with these actions (then quit) in a fresh save folder, or the given one; returns what it printed.
-	public static string Run(Server server, string[] actions, string saveFolder = null)
+	public static string Run(Server server, string[] actions, string saveFolder = null) { return Run(server.URL, actions, saveFolder); }
+
+	public static string Run(string url, string[] actions, string saveFolder = null)
 	{
 		saveFolder ??= Directory.CreateTempSubdirectory("save").FullName;
-		var p = Launch("Example.dll", server.URL + " " + saveFolder, server.URL);
+		var p = Launch("Example.dll", url + " " + saveFolder, url);
 		var output = p.StandardOutput.ReadToEndAsync();
 		foreach (var a in actions) p.StandardInput.WriteLine(a);
 		p.StandardInput.WriteLine("quit");
