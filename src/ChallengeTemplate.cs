@@ -549,8 +549,8 @@ public class ChallengeTemplate : MonoBehaviour
 			ChallengeDivision division = mData.mRounds[league].Division;
 
 			// A win needs the division ended, the player's score within 1 of the highest, the
-			// highest name equal to the player's display name, and league index 3.
-			if(division != null && division.mStatus == DivisionStatus.Ended && Math.Abs(division.mHighestScore - division.mOwnScore) < 1 && division.mHighestPlayerName == AccountHandler.DisplayName && league == 3) // win
+			// highest name equal to the player's display name, and the last league.
+			if(division != null && division.mStatus == DivisionStatus.Ended && Math.Abs(division.mHighestScore - division.mOwnScore) < 1 && division.mHighestPlayerName == AccountHandler.DisplayName && league == mData.mRounds.Length-1) // win
 			{
 				mYouWinMessageObject.SetActive(true);
 				mShareButton.SetActive(true);
@@ -573,7 +573,7 @@ public class ChallengeTemplate : MonoBehaviour
 
 					OpenGraphCentral.ActOnPrize(OGC.Win, mData.mChallengeID, string.Empty, delegate()
 					{
-						ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_TITLE"), PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_0") + " " + mShortPrize.Text + " " + PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_1") + " " + mData.mName + "!");
+						ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_TITLE"), PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_0") + " " + mData.mPrizes[0] + " " + PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_1") + " " + mData.mName + "!");
 					});
 				}
 			}

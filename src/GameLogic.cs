@@ -68,6 +68,8 @@ public class GameLogic : MonoBehaviour
 
 	private static SessionResult mSessionResult;
 
+	private static bool mSessionDone;
+
 	private bool mScoreValSpinBall;
 
 	public static bool IsPractise
@@ -112,6 +114,7 @@ public class GameLogic : MonoBehaviour
 		ComboCalculator.Reset(false);
 		LikeServerScoreCalculator.BeginSession(GameLogic.mSessionData.mShots.Length, WebServiceParameters.Form, sessionData.mRoundNumber);
 		GameLogic.mInitializedIndicators = false;
+		GameLogic.mSessionDone = false;
 		// Only flags the start; the first shot begins in Update once the tutorial has finished.
 		GameLogic.BeginNextSet();
 	}
@@ -286,6 +289,12 @@ public class GameLogic : MonoBehaviour
 
 	public static void SessionDone()
 	{
+		// A session ends once, even when it is left from the score summary after its last shot.
+		if (GameLogic.mSessionDone)
+		{
+			return;
+		}
+		GameLogic.mSessionDone = true;
 		double num = LikeServerScoreCalculator.EndSession();
 		GameLogic.mScore = num;
 		SessionResult sessionResult = LikeServerScoreCalculator.GetResult();

@@ -67,8 +67,7 @@ public class PeldevioLanguageManager {
 		// With two or more hints, the same hint is never shown twice in a row. With zero or one
 		// hint, HINT_0 is returned.
 		if(max > 1){
-			// chosen starts at 0, so when mLastHint is not 0 the loop ends at once and HINT_0 is
-			// returned.
+			chosen = mLastHint;
 			while(mLastHint == chosen){
 				chosen = UnityEngine.Random.Range(0,max);
 			}

@@ -17,7 +17,7 @@ public class PlayerManager : MonoBehaviour {
             if (BonusData.CurrentPlayer != null)
                 return BonusData.CurrentPlayer;
             else
-                return Instance.mPlayers[0];
+                return Instance.mPlayers[LastUsedPlayer];
         }
     }
 
@@ -51,7 +51,7 @@ public class PlayerManager : MonoBehaviour {
 
     public static void ReUpdatePlayers() {
         if (mActiveItemGuids != null) {
-            UpdatePlayers(mActiveItemGuids, mCurrentPoints);
+            UpdatePlayers(mActiveItemGuids, Wallet.Points);
         }
     }
     

@@ -374,11 +374,7 @@ public class SelectChallengeManager : MonoBehaviour
 							ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
 						}
 					}
-					else if(((mChallenges[i].mRounds[j].Division.mStatus == "CanPlay") != this.beHallOfFame))
-					{
-						ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
-					}
-					else if(((mChallenges[i].mRounds[j].Division.mStatus == "WaitingForResults" && mChallenges[i].mRounds[j].Division.mOwnScore > 2) != this.beHallOfFame))
+					else if(((mChallenges[i].mRounds[j].Division.mStatus == "CanPlay" || (mChallenges[i].mRounds[j].Division.mStatus == "WaitingForResults" && mChallenges[i].mRounds[j].Division.mOwnScore > 2)) != this.beHallOfFame))
 					{
 						ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
 					}

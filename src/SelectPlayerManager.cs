@@ -368,6 +368,7 @@ public class SelectPlayerManager : MonoBehaviour
 		}
 		if (result.Success || result.Error == "ItemAlreadyPurchased")
 		{
+			Player bought = this.mPlayerBeingBought;
 			if (this.mPlayerBeingBought != null)
 			{
 				// Setting progress to the full progress cost marks the player as fully earned.
@@ -381,7 +382,7 @@ public class SelectPlayerManager : MonoBehaviour
 			this.RefreshPlayerData();
 			OpenGraphCentral.ActOnPlayer(OGC.Unlock, this.mPlayerBeingBought.mGUID, string.Empty, delegate
 			{
-				ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_UNLOCKED_PLAYER_TITLE"), this.mPlayerBeingBought.mName + " " + PeldevioLanguageManager.Get("TOAST_UNLOCKED_PLAYER_DESC"));
+				ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_UNLOCKED_PLAYER_TITLE"), bought.mName + " " + PeldevioLanguageManager.Get("TOAST_UNLOCKED_PLAYER_DESC"));
 			});
 		}
 		else if (!this.mBoughtWithPoints)

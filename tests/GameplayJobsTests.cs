@@ -36,7 +36,9 @@ public class GameplayJobsTests
 		var summary = o.Substring(o.LastIndexOf("Good game!"));
 		Assert.StartsWith("Good game! | Practice | shot 1: goal | shot 2: goal | shot 3: goal | Previous shots", summary);
 		string total = summary.Split(" | ")[summary.Split(" | ").ToList().IndexOf("Total") + 1].Replace(" ", "");
-		Assert.Contains("HScore0\t" + total + "|Practice|", File.ReadAllText(Path.Combine(save, "playerprefs.txt")));
+		var prefs = File.ReadAllText(Path.Combine(save, "playerprefs.txt"));
+		Assert.Contains("HScore0\t" + total + "|Practice|", prefs);
+		Assert.DoesNotContain("HScore1\t" + total, prefs); // entered once, though the game is left from its summary
 		Assert.StartsWith("scene: Menu\nscreen: _02MainMenu", Last(o));
 		Assert.Equal("", Clean(o));
 	}

@@ -135,6 +135,8 @@ public class MenuJobsTests
 		Assert.StartsWith("screen: _04HallOfFame", hof);
 		Assert.Contains("Winter Classic | The winner is Demo Player", hof);
 		Assert.Contains("[winner]", hof);
+		Assert.DoesNotContain("City Derby", hof); // running challenges stay in the other list
+		Assert.Contains("[popup] Toast: You won! | You won Signed ball in Winter Classic!", o);
 	}
 
 	[Fact]
