@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 public static class Start
 {
-	static readonly HashSet<Popup> sOpen = new HashSet<Popup>();
+	static readonly Dictionary<Popup, string> sOpen = new Dictionary<Popup, string>();
 
 	public static bool Quit { get { return Host.QuitRequested; } }
 
@@ -20,17 +20,17 @@ public static class Start
 		Step(1);
 	}
 
-	// Runs frames, printing the popups that open.
+	// Runs frames, printing the popups that open, or that show new texts (a toast closed and the next one opened in one frame).
 	public static void Step(int frames)
 	{
 		for (int i = 0; i < frames && !Quit; i++)
 		{
 			Host.Step();
-			var open = Object.FindObjectsOfType(typeof(Popup)).Cast<Popup>().ToList();
-			foreach (var p in open.Where(p => !sOpen.Contains(p)))
-				Console.WriteLine("[popup] " + p.name + ": " + string.Join(" | ", Texts(p.gameObject)));
+			var open = Object.FindObjectsOfType(typeof(Popup)).Cast<Popup>().ToDictionary(p => p, p => p.name + ": " + string.Join(" | ", Texts(p.gameObject)));
+			foreach (var p in open.Where(p => !sOpen.TryGetValue(p.Key, out string was) || was != p.Value))
+				Console.WriteLine("[popup] " + p.Value);
 			sOpen.Clear();
-			sOpen.UnionWith(open);
+			foreach (var p in open) sOpen[p.Key] = p.Value;
 		}
 	}
 
@@ -93,7 +93,7 @@ public static class Start
 	{
 		var menu = Object.FindObjectsOfType(typeof(MenuManager)).Cast<MenuManager>().FirstOrDefault();
 		var screens = menu == null ? new List<string>() : Children(menu.gameObject).Where(c => c.activeSelf).Select(c => c.name).ToList();
-		var popups = sOpen.Where(p => p != null).Select(p => p.name).ToList();
+		var popups = sOpen.Keys.Where(p => p != null).Select(p => p.name).ToList();
 		return "scene: " + Application.loadedLevelName + "\nscreen: " + string.Join(", ", screens)
 			+ "\npopups: " + string.Join(", ", popups) + "\ntexts: " + string.Join(" | ", Texts(null));
 	}

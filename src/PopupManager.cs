@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One per scene. Polite popups wait while an open popup has a higher importance and are shown
-/// highest first once none does.
+/// highest first once none does. A waiting popup stays active under an inactive holder, so its
+/// caller sees it taken and keeps the next request back; closing it before its turn drops it.
 /// </summary>
 public class PopupManager : MonoBehaviour
 {
@@ -14,10 +15,15 @@ public class PopupManager : MonoBehaviour
 
 	private List<Popup> mWaiting = new List<Popup>();
 	private List<Popup> mShown = new List<Popup>();
+	private Dictionary<Popup, Transform> mHomes = new Dictionary<Popup, Transform>();
+	private GameObject mHolder;
 
 	void Awake()
 	{
 		Instance = this;
+		mHolder = new GameObject("WaitingPopups");
+		mHolder.transform.parent = transform;
+		mHolder.SetActive(false);
 	}
 
 	public static void ViewPopup(Popup popup)
@@ -41,6 +47,10 @@ public class PopupManager : MonoBehaviour
 			while(i < Instance.mWaiting.Count && Instance.mWaiting[i].mImportance >= importance)
 				i++;
 			Instance.mWaiting.Insert(i, popup);
+			if(!Instance.mHomes.ContainsKey(popup))
+				Instance.mHomes[popup] = popup.transform.parent;
+			popup.transform.parent = Instance.mHolder.transform;
+			popup.gameObject.SetActive(true);
 			return;
 		}
 		Instance.Show(popup, importance);
@@ -72,6 +82,8 @@ public class PopupManager : MonoBehaviour
 		if(Instance == null)
 			return;
 		List<Popup> waiting = Instance.mWaiting;
+		foreach(Popup closed in waiting.FindAll(p => !p.gameObject.activeSelf))
+			Instance.GoHome(closed);
 		while(waiting.Count > 0 && Instance.HighestOpen() <= waiting[0].mImportance)
 		{
 			Popup popup = waiting[0];
@@ -79,9 +91,17 @@ public class PopupManager : MonoBehaviour
 		}
 	}
 
-	private void Show(Popup popup, int importance)
+	private void GoHome(Popup popup)
 	{
 		mWaiting.Remove(popup);
+		if(mHomes.ContainsKey(popup))
+			popup.transform.parent = mHomes[popup];
+		mHomes.Remove(popup);
+	}
+
+	private void Show(Popup popup, int importance)
+	{
+		GoHome(popup);
 		popup.mImportance = importance;
 		if(!mShown.Contains(popup))
 			mShown.Add(popup);
@@ -95,7 +115,7 @@ public class PopupManager : MonoBehaviour
 		int highest = int.MinValue;
 		mShown.RemoveAll(p => p == null);
 		foreach(Popup p in mShown)
-			if(p.gameObject.activeSelf && p.mImportance > highest)
+			if(p.gameObject.activeInHierarchy && p.mImportance > highest)
 				highest = p.mImportance;
 		return highest;
 	}

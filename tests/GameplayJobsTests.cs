@@ -51,12 +51,13 @@ public class GameplayJobsTests
 			+ "; type SignUpPassword secret1; press SignUpButton; wait 2; press ChoiceA; wait 1; press SmallTextOKButton; wait 1; press TextOKButton; wait 1; press ToastOKButton; wait 1"
 			+ "; press PlayButton; wait 3; press ToastOKButton; wait 1; press GoButton; press BoostPlay; wait 2; press SkipTutorialButton"
 			+ "; press AbortButton; wait 0.5; look; press SmallChoiceA; wait 9; look; press RetryButton; " + Shot(Up, Right)
-			+ "; press NextShotButton; " + Shot(UpLeft, UpRight, Up) + "; press NextShotButton; " + Shot(Left, Right) + "; wait 3; look; press ChallengesButton; wait 1; press SmallChoiceB; wait 3; look; key Escape; wait 1; look");
+			+ "; press NextShotButton; " + Shot(UpLeft, UpRight, Up) + "; press NextShotButton; " + Shot(Left, Right) + "; wait 3.5; press ToastOKButton; wait 1; press ToastOKButton; wait 1; look; press ChallengesButton; wait 1; press SmallChoiceB; wait 3; look; key Escape; wait 1; look");
 		Assert.Contains("[popup] SmallChoicePopup: Leave the game? | The game ends here.", o);
 		Assert.Contains("screen: _08Retry", o);
 		Assert.Contains("Missed! Retry the shot for | 50 | shot 1: miss", o);
 		Assert.Contains("Good game! | City Derby | Qualifying | shot 1: goal | shot 2: goal | shot 3: goal", o);
-		Assert.Contains("[popup] Toast: Personal highscore | You set a new personal highscore!", o);
+		// The toasts queued behind the tokens notification each show in turn.
+		Assert.Contains("[popup] Toast: New title | You are now a Fan!\n[popup] Toast: Daily reward | You received 25 tokens.\n[popup] Toast: Personal highscore | You set a new personal highscore!", o);
 		Assert.Contains("[popup] SmallChoicePopup: Back to the challenges?", o);
 		Assert.Contains("scene: Menu\nscreen: _03SelectChallenge", o);
 		Assert.Contains("Tokens: | 475", Last(o)); // a new account's 500, less the retry's 50, and the day's first game's 25
