@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The pre-game screen: its buttons choose the boosts of the session, and Play starts a practice
-/// game or, when signed in, a server session of the selected challenge in its current league.
+/// game or, when signed in, a server session of the selected challenge in its current league,
+/// whose chosen boosts are bought before the game loads.
 /// </summary>
 public class BoostPlayerManager : MonoBehaviour
 {
@@ -35,6 +36,8 @@ public class BoostPlayerManager : MonoBehaviour
 
 	private static bool mPractice = true;
 	private bool[] mChosen;
+	private List<string> mBoosts;
+	private int mBoostPrice;
 
 	void Start()
 	{
@@ -92,6 +95,17 @@ public class BoostPlayerManager : MonoBehaviour
 			GameplayControl.InitializeSession(string.Empty, mPracticeSession, BonusData.CurrentPlayer);
 			return;
 		}
+		mBoosts = ids;
+		mBoostPrice = 0;
+		foreach(string id in ids)
+		{
+			mBoostPrice += PriceManager.Get(id);
+		}
+		if(Wallet.Credits < mBoostPrice)
+		{
+			GetTokensManager.ShowGetTokens();
+			return;
+		}
 		ChallengeTemplate challenge = mSelectChallenge.GetSelectedChallenge();
 		WebServiceParameters.CurrentlySelectedChallengeID = challenge.ChallengeID;
 		SelectChallengeManager.CurrentlySelectedChallengeName = challenge.Data.mName;
@@ -114,6 +128,24 @@ public class BoostPlayerManager : MonoBehaviour
 		}
 		TmpSessionID = result.Data["SessionId"].ToString();
 		WebServiceParameters.Form = Convert.ToDouble(result.Data["Form"]);
+		if(mBoosts.Count > 0)
+		{
+			WebServices.BuyItems(TmpSessionID, mBoosts, mBoostPrice).OnCompleteEvent = BoostsBought;
+			SpinningFootballManager.IncreaseSpinningFootball();
+			return;
+		}
+		GameplayControl.InitializeSession(TmpSessionID, mLeagueSessions[(int)SelectChallengeManager.CurrentLeague], BonusData.CurrentPlayer);
+	}
+
+	private void BoostsBought(WebResult result)
+	{
+		SpinningFootballManager.DecreaseSpinningFootball();
+		if(!result.Success)
+		{
+			TextScrollPopups.LaunchSmallPopup(result.Error);
+			return;
+		}
+		Wallet.SetCredits(int.Parse(result.Data["CreditsLeft"].ToString()));
 		GameplayControl.InitializeSession(TmpSessionID, mLeagueSessions[(int)SelectChallengeManager.CurrentLeague], BonusData.CurrentPlayer);
 	}
 }
