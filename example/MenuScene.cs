@@ -166,7 +166,7 @@ public static partial class Scenes
 
 		// Sound: the manager's sources, the bank of placeholder sounds, ambience and the music pool.
 		var sound = Obj("SoundManager");
-		Add<SoundManager>(sound, s => { s.mOneShotSource = Add<AudioSource>(sound); s.mLoopSource1 = Add<AudioSource>(sound); s.mLoopSource2 = Add<AudioSource>(sound); s.mRepeatPitchSources = new[] { Add<AudioSource>(sound), Add<AudioSource>(sound) }; });
+		Add<SoundManager>(sound, s => { s.mOneShotSource = Add<AudioSource>(sound); s.mLoopSource1 = Add<AudioSource>(sound, a => a.loop = true); s.mLoopSource2 = Add<AudioSource>(sound, a => a.loop = true); s.mRepeatPitchSources = new[] { Add<AudioSource>(sound), Add<AudioSource>(sound) }; });
 		string[] sounds = { "Click", "ToggleOn", "ToggleOff", "Unlock", "Ambience", "Swipe", "Boom", "Token", "Fire", "Miss", "Count", "Cartoon", "Crowd" };
 		Child<SoundBank>(sound, "SoundBank", b => b.mSounds = sounds.Select(n => new Sound { Name = n, mFamily = n == "Ambience" || n == "Crowd" ? SoundFamily.Loop : SoundFamily.OneShot, mAudioClips = new[] { new AudioClip { name = n } } }).ToArray());
 		Child<AmbiencePlayer>(sound, "Ambience", a => a.mSound = Sfx(4));

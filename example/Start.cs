@@ -88,14 +88,15 @@ public static class Start
 		}
 	}
 
-	// The active screen, the open popups and the texts that show.
+	// The active screen, the open popups, the texts that show and the sounds that play on (loops and music).
 	public static string Look()
 	{
 		var menu = Object.FindObjectsOfType(typeof(MenuManager)).Cast<MenuManager>().FirstOrDefault();
 		var screens = menu == null ? new List<string>() : Children(menu.gameObject).Where(c => c.activeSelf).Select(c => c.name).ToList();
 		var popups = sOpen.Keys.Where(p => p != null).Select(p => p.name).ToList();
 		return "scene: " + Application.loadedLevelName + "\nscreen: " + string.Join(", ", screens)
-			+ "\npopups: " + string.Join(", ", popups) + "\ntexts: " + string.Join(" | ", Texts(null));
+			+ "\npopups: " + string.Join(", ", popups) + "\ntexts: " + string.Join(" | ", Texts(null))
+			+ "\nsounds: " + string.Join(", ", Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
 	}
 
 	// Active objects by name, or by the end of their path ("Screen/Button"); in a scroll list, the snapped item's.

@@ -93,6 +93,7 @@ public class GameLogic : MonoBehaviour
 		this.mOriginalWidth = Screen.width;
 		this.mOriginalHeight = Screen.height;
 		GameLogic.mScoreValidation = null;
+		AmbiencePlayer.Play();
 	}
 
 	public static string GetSessionID()
@@ -518,5 +519,7 @@ public class GameLogic : MonoBehaviour
 	{
 		// Undoes the halving NextSet may have applied.
 		Screen.SetResolution(this.mOriginalWidth, this.mOriginalHeight, true);
+		AmbiencePlayer.Stop();
+		EliasMusicManager.FadeOutAllMusic();
 	}
 }

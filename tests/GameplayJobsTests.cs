@@ -69,8 +69,10 @@ public class GameplayJobsTests
 	{
 		// Effects, cartoon sounds and the game's music play through SoundManager and EliasMusicManager without a fault,
 		// with the sound on and after the toggle mutes it.
-		var on = Run(Practice + "; " + Shot(Up) + "; look");
+		var on = Run(Practice + "; " + Shot(Up) + "; look; key Escape; key Escape; wait 3; look");
 		Assert.Contains("Goal! | Practice", on);
+		Assert.Contains("sounds: Ambience, Gameplay", on); // the game's ambience and music; both end in the menu
+		Assert.Matches(@"^scene: Menu\n(.*\n)*sounds: \n", Last(on));
 		Assert.Equal("", Clean(on));
 		var off = Run("wait 2; press SoundButton; wait 1; look; " + Practice + "; " + Shot(Up) + "; look");
 		Assert.Contains("Sound off", off);
