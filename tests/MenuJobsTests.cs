@@ -203,10 +203,11 @@ public class MenuJobsTests
 	[Fact]
 	public void Job14_Language()
 	{
-		var o = Run("wait 3; look; press PlayButton; wait 3; press RulesButton; wait 1; press TextOKButton; key Escape; press SettingsButton; press LanguageButton; wait 1; press French; wait 1; press LanguageClose; key Escape; look");
+		// A device set to German: the game offers English and French, so the first run asks.
+		var o = Play.Run(mServer.URL, "wait 3; look; press LanguageClose; press PlayButton; wait 3; press RulesButton; wait 1; press TextOKButton; key Escape; press SettingsButton; press LanguageButton; wait 1; press French; wait 1; press LanguageClose; key Escape; look".Split("; "), null, "de_DE.UTF-8");
+		Assert.Contains("[popup] LanguagePopup: Language | Close | English | (chosen) | French", o.Substring(0, o.IndexOf("scene:")));
 		Assert.Contains("Swipe each arrow in its direction as it lights up.", o);
 		Assert.Contains("[popup] TextPopup: Challenge rules", o); // the content host's text wins over the file's "Rules"
-		Assert.Contains("[popup] LanguagePopup: Language | Close | English | (chosen) | French", o);
 		var after = o.Substring(o.LastIndexOf("screen:"));
 		Assert.Contains("Glissez chaque flèche dans sa direction.", after);
 		Assert.Contains("Practice", after); // no French text: English
@@ -263,7 +264,7 @@ public class MenuJobsTests
 		Assert.DoesNotContain("Exception", o);
 	}
 
-	// Only a test's own calls may open a Facebook session, pay a purchase or set the device language: this one runs
+	// Only a test's own calls may open a Facebook session or pay a purchase: this one runs
 	// the start in this process, its assemblies loaded apart so that their static state stays its own.
 	class Apart : AssemblyLoadContext
 	{
@@ -275,7 +276,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void TestHooks_FacebookLinkFirstRunLanguagePaidPurchase()
+	public void TestHooks_FacebookLinkPaidPurchase()
 	{
 		var apart = new Apart();
 		var engine = apart.LoadFromAssemblyName(new AssemblyName("Engine"));
@@ -287,10 +288,8 @@ public class MenuJobsTests
 		Console.SetOut(w);
 		try
 		{
-			var application = engine.GetType("UnityEngine.Application");
-			application.GetProperty("systemLanguage").SetValue(null, Enum.Parse(engine.GetType("UnityEngine.SystemLanguage"), "German"));
 			Call(start, "Begin", mServer.URL, Save());
-			Do("wait 2; press English; wait 1");
+			Do("wait 2");
 			Call(engine.GetType("FacebookAndroid"), "TestOpenSession", "rival2@example.com", null);
 			Do("press MenuSignUp; press TermsButton; press SignUpFacebook; wait 2; press ChoiceB; wait 1; look; type SignInPassword rival2345; press SignInButton; wait 2; press ChoiceA; wait 1; look; press TokensButton; wait 2");
 			Call(engine.GetType("GoogleIAB"), "TestPayNextPurchase");
@@ -302,7 +301,6 @@ public class MenuJobsTests
 			apart.Unload();
 		}
 		var o = w.ToString();
-		Assert.Contains("[popup] LanguagePopup: Language | Close | English | (chosen) | French", o);
 		Assert.Contains("[popup] ChoicePopup: Link accounts | An account with this e-mail already exists.", o);
 		Assert.Contains("screen: _12SignIn", o);
 		Assert.Contains("rival2@example.com", o); // the e-mail filled in

@@ -35,7 +35,8 @@ public class ServerCollection : ICollectionFixture<Server> { }
 
 public static class Play
 {
-	public static Process Launch(string dll, string args, string proxy = null)
+	// The start runs on a device set to English, unless a test names another language.
+	public static Process Launch(string dll, string args, string proxy = null, string language = "en_US.UTF-8")
 	{
 		var info = new ProcessStartInfo("dotnet", dll + " " + args)
 		{
@@ -44,6 +45,7 @@ public static class Play
 			RedirectStandardOutput = true,
 			UseShellExecute = false,
 		};
+		info.Environment["LANG"] = language;
 		if (proxy != null)
 		{
 			info.Environment["http_proxy"] = proxy;
@@ -55,10 +57,10 @@ public static class Play
 	// Runs the start with these actions (then quit) in a fresh save folder, or the given one; returns what it printed.
 	public static string Run(Server server, string[] actions, string saveFolder = null) { return Run(server.URL, actions, saveFolder); }
 
-	public static string Run(string url, string[] actions, string saveFolder = null)
+	public static string Run(string url, string[] actions, string saveFolder = null, string language = "en_US.UTF-8")
 	{
 		saveFolder ??= Directory.CreateTempSubdirectory("save").FullName;
-		var p = Launch("Example.dll", url + " " + saveFolder, url);
+		var p = Launch("Example.dll", url + " " + saveFolder, url, language);
 		var output = p.StandardOutput.ReadToEndAsync();
 		foreach (var a in actions) p.StandardInput.WriteLine(a);
 		p.StandardInput.WriteLine("quit");

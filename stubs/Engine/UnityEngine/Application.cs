@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): Application (platform, reachability, language, scene loads, quit), Screen and Resources.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -9,7 +10,7 @@ namespace UnityEngine
 	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
-		Catalan, English, French, German, Italian, Portuguese, Spanish
+		Catalan, English, French, German, Italian, Portuguese, Spanish, Unknown
 	}
 
 	public static class Application
@@ -17,7 +18,8 @@ namespace UnityEngine
 		internal static string sPersistentDataPath = Path.Combine(Path.GetTempPath(), "game-save");
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		// The device's own setting: the machine's language (LANG), through the current UI culture.
+		public static SystemLanguage systemLanguage { get; } = Enum.TryParse(CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0], out SystemLanguage l) ? l : SystemLanguage.Unknown;
 		public static string persistentDataPath { get { Directory.CreateDirectory(sPersistentDataPath); return sPersistentDataPath; } }
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
