@@ -271,10 +271,10 @@ public static partial class Scenes
 	static void GetTokensScreen(GameObject menu, string back)
 	{
 		var go = Obj("_07GetTokens", menu);
-		var message = Label(go, "GetTokensMessage");
 		var list = Child<UIScrollList>(go, "Products");
 		var product = Btn(go, "ProductButton", null, null, "");
 		var status = new[] { "Loading the shop...", "", "" }.Select((t, i) => { var s = Obj("Status" + i, go); Label(s, "Text", t); return s; }).ToArray();
+		var message = Label(status[(int)TokenManagerStatus.Message], "GetTokensMessage");
 		Add<GetTokensManager>(go, g => { g.mMessageText = message; g.mProductList = list; g.mProductButton = product; g.mStatusObjects = status; });
 		Add<BackToMenu>(go, b => b.mMenuScreenID = back);
 	}

@@ -180,11 +180,12 @@ public class MenuJobsTests
 	[Fact]
 	public void Job12_GetTokens()
 	{
-		var o = Run(SignUp(NewEmail()) + "; press TokensButton; wait 2; look; press ProductButton(Clone); wait 1; look; press VideoButton; wait 1");
+		var o = Run(SignUp(NewEmail()) + "; press TokensButton; wait 2; look; press ProductButton(Clone); wait 1; look; wait 5; look; press VideoButton; wait 1");
 		Assert.Contains("credits_500", o);
 		Assert.DoesNotContain("credits_old", o);
 		Assert.Contains("Google billing: purchase of credits_500 not paid", o);
 		Assert.Contains("The store could not be reached. unpaid", o);
+		Assert.DoesNotContain("could not be reached", o.Substring(o.LastIndexOf("scene:"))); // back on the products
 		Assert.DoesNotContain("IMPACT", o); // no campaign: no video shows
 	}
 
