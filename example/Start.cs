@@ -99,11 +99,11 @@ public static class Start
 			+ "\nsounds: " + string.Join(", ", Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
 	}
 
-	// Active objects by name, or by the end of their path ("Screen/Button"); in a scroll list, the snapped item's.
+	// Active objects by name, or by the end of their path ("Screen/Button"); in a scroll list, only the snapped item's.
 	public static GameObject Find(string name)
 	{
 		return Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => t.gameObject)
-			.Where(g => g.name == name || Path(g).EndsWith("/" + name)).OrderBy(g => Snapped(g) ? 0 : 1).FirstOrDefault();
+			.Where(g => g.name == name || Path(g).EndsWith("/" + name)).Where(Snapped).FirstOrDefault();
 	}
 
 	static bool Snapped(GameObject g)
