@@ -156,7 +156,8 @@ public class MenuJobsTests
 	[Fact]
 	public void Job08_SelectPlayer()
 	{
-		var o = Run(SignUp(NewEmail()) + "; press PlayersButton; wait 2; press ToastOKButton; wait 1; look; press PlayerRight; wait 1; look; press BuyPlayerButton; wait 1; press SmallChoiceB; wait 2; press ToastOKButton; wait 1; press ChoosePlayer; press PlayerRight; wait 1; look; press BuyPlayerButton; wait 1; look; key Escape; wait 1; look");
+		var save = Save();
+		var o = Run(SignUp(NewEmail()) + "; press PlayersButton; wait 2; press ToastOKButton; wait 1; look; press PlayerRight; wait 1; look; press BuyPlayerButton; wait 1; press SmallChoiceB; wait 2; press ToastOKButton; wait 1; press ChoosePlayer; press PlayerRight; wait 1; look; press BuyPlayerButton; wait 1; look; key Escape; wait 1; look", save);
 		Assert.Contains("[popup] Toast: Player unlocked | Rookie is now yours!", o); // free, unlocked from the points
 		Assert.Contains("Winger | Strong and powerful. | 0 / 100 | points to unlock", o);
 		Assert.Contains("Buy for | 300 | < | >", o);
@@ -166,6 +167,7 @@ public class MenuJobsTests
 		Assert.Contains("Buy for | 600", o); // 200 tokens left: get tokens instead
 		Assert.Equal(new[] { "_05SelectPlayer", "_05SelectPlayer", "_05SelectPlayer", "_07GetTokens", "_02MainMenu" }, Screens(o));
 		Assert.Contains("Tokens: | 200", o);
+		Assert.Matches(@"scene: Gameplay\n(.*\n)*texts: .*\| Winger \|", Run("wait 2; press PracticeButton; press BoostPlay; wait 1; press SkipTutorialButton; wait 3; look", save)); // the chosen player plays after a restart
 	}
 
 	[Fact]
