@@ -47,8 +47,7 @@ public class PopupManager : MonoBehaviour
 			while(i < Instance.mWaiting.Count && Instance.mWaiting[i].mImportance >= importance)
 				i++;
 			Instance.mWaiting.Insert(i, popup);
-			if(!Instance.mHomes.ContainsKey(popup))
-				Instance.mHomes[popup] = popup.transform.parent;
+			Instance.mHomes.TryAdd(popup, popup.transform.parent);
 			popup.transform.parent = Instance.mHolder.transform;
 			popup.gameObject.SetActive(true);
 			return;
@@ -94,9 +93,8 @@ public class PopupManager : MonoBehaviour
 	private void GoHome(Popup popup)
 	{
 		mWaiting.Remove(popup);
-		if(mHomes.ContainsKey(popup))
-			popup.transform.parent = mHomes[popup];
-		mHomes.Remove(popup);
+		if(mHomes.Remove(popup, out Transform home))
+			popup.transform.parent = home;
 	}
 
 	private void Show(Popup popup, int importance)
