@@ -380,7 +380,7 @@ public class SelectPlayerManager : MonoBehaviour
 			// The list is rebuilt after ReUpdatePlayers so the screens show the new unlocked
 			// state.
 			this.RefreshPlayerData();
-			OpenGraphCentral.ActOnPlayer(OGC.Unlock, this.mPlayerBeingBought.mGUID, string.Empty, delegate
+			OpenGraphCentral.ActOnPlayer(OGC.Unlock, bought.mGUID, string.Empty, delegate
 			{
 				ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_UNLOCKED_PLAYER_TITLE"), bought.mName + " " + PeldevioLanguageManager.Get("TOAST_UNLOCKED_PLAYER_DESC"));
 			});
