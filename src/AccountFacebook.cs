@@ -88,8 +88,7 @@ public static class AccountFacebook
 	{
 		FacebookManager.sessionOpenedEvent -= OnLogin;
 		FacebookManager.loginFailedEvent -= OnLoginFail;
-		// On failure the queued token callbacks are not run or cleared; they stay for the next
-		// successful token.
+		OnGetAccessToken = null;
 		AccountHandler.HandleError("FBLoginFailed");
 	}
 
@@ -111,6 +110,7 @@ public static class AccountFacebook
 	{
 		FacebookManager.reauthorizationSucceededEvent -= ReAuthDone;
 		FacebookManager.reauthorizationFailedEvent -= ReAuthFailed;
+		OnGetAccessToken = null;
 		AccountHandler.HandleError("FBNoAuthorization");
 	}
 }

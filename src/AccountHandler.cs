@@ -154,6 +154,7 @@ public static class AccountHandler
 		if(result.Success == false){
 			HandleFBSignInError(result);
 		} else {
+			IsLoggedInWithFacebook = true;
 			TextScrollPopups.LaunchSmallPopup("POPUP_SIGNED_IN_SUCCESSFULLY_DESC");
 			LoggedIn();
 		}
@@ -165,6 +166,7 @@ public static class AccountHandler
 		if(result.Success == false){
 			HandleFBSignUpError(result);
 		} else {
+			IsLoggedInWithFacebook = true;
 			if(Wallet.Credits == 500)
 				WelcomeReward.GiveReward(500);
 			PlayGlow.SetGlowState(true);
@@ -356,6 +358,7 @@ public static class AccountHandler
 			// Listeners fire once and are then cleared.
 			OnLoggedIn = null;
 		}
+		ChallengeUpdater.ForceUpdateAllOnNextCheck();
         MenuManager.GoToMenuScreen("_02MainMenu");
 	}
 

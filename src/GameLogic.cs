@@ -419,6 +419,7 @@ public class GameLogic : MonoBehaviour
 			}
 			if (GameLogic.mScoreValidation.Success)
 			{
+				ChallengeUpdater.ForceUpdateAllOnNextCheck();
 				if (GameLogic.mScoreValidation.Data.ContainsKey("Points"))
 				{
 					// Server values arrive as objects and are parsed from their text; a malformed
@@ -455,7 +456,6 @@ public class GameLogic : MonoBehaviour
 				}
 				if (flag2)
 				{
-					ChallengeUpdater.ForceUpdateAllOnNextCheck();
 					ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_HIGHSCORE_TITLE"), PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_HIGHSCORE_DESC"));
 					if (SupporterTitleHandler.SupporterTitleScore >= 600.0)
 					{

@@ -292,11 +292,11 @@ public class MenuJobsTests
 		try
 		{
 			Call(start, "Begin", mServer.URL, Save());
-			Do("wait 2");
+			Do("wait 2; press MenuSignUp; press HaveAccount; press SignInFacebook; wait 1; " + Dismiss + "; press NoAccount");
 			Call(engine.GetType("FacebookAndroid"), "TestOpenSession", "rival2@example.com", null);
-			Do("press MenuSignUp; press TermsButton; press SignUpFacebook; wait 2; press ChoiceB; wait 1; look; type SignInPassword rival2345; press SignInButton; wait 2; press ChoiceA; wait 1; look; press TokensButton; wait 2");
+			Do("press TermsButton; press SignUpFacebook; wait 2; press ChoiceB; wait 1; look; type SignInPassword rival2345; press SignInButton; wait 2; press ChoiceA; wait 1; look; press TokensButton; wait 2");
 			Call(engine.GetType("GoogleIAB"), "TestPayNextPurchase");
-			Do("press ProductButton(Clone); wait 3");
+			Do("press ProductButton(Clone); wait 3; key Escape; wait 1; key Escape; wait 1; gui Log Out; wait 6; press MenuSignUp; press HaveAccount; press SignInFacebook; wait 2; press ChoiceA; wait 1; press MenuProfile; wait 2; look");
 		}
 		finally
 		{
@@ -305,9 +305,12 @@ public class MenuJobsTests
 		}
 		var o = w.ToString();
 		Assert.Contains("[popup] ChoicePopup: Link accounts | An account with this e-mail already exists.", o);
-		Assert.Contains("screen: _12SignIn", o);
+		// Only the sign-up goes: the failed sign-in before the session left no callback to ask to link again.
+		Assert.DoesNotMatch("screen: _12SignIn\npopups: [^\n]*ChoicePopup", o);
+		Assert.Equal(new[] { "_12SignIn", "_02MainMenu", "_11Account" }, Screens(o));
 		Assert.Contains("rival2@example.com", o); // the e-mail filled in
-		Assert.Equal("_02MainMenu", Screens(o).Last());
 		Assert.Contains("[popup] Notification: You received 500 tokens!", o);
+		// Signed in with Facebook after a log out, the profile is the Facebook view.
+		Assert.Contains("texts: Update from Facebook", o.Substring(o.LastIndexOf("screen:")));
 	}
 }
