@@ -51,7 +51,7 @@ public class GameplayJobsTests
 			+ "; type SignUpPassword secret1; press SignUpButton; wait 2; press ChoiceA; wait 1; press SmallTextOKButton; wait 1; press TextOKButton; wait 1; press ToastOKButton; wait 1"
 			+ "; press PlayButton; wait 3; press ToastOKButton; wait 1; press GoButton; press Boost_energydrink; press BoostPlay; wait 2; press SkipTutorialButton"
 			+ "; press AbortButton; wait 0.5; look; press SmallChoiceA; wait 9; look; press RetryButton; " + Shot(Up, Right)
-			+ "; press NextShotButton; " + Shot(UpLeft, UpRight, Up) + "; press NextShotButton; " + Shot(Left, Right) + "; wait 3.5; press ToastOKButton; wait 1; press ToastOKButton; wait 1; look; press ChallengesButton; wait 1; press SmallChoiceB; wait 3; look; key Escape; wait 1; look");
+			+ "; press NextShotButton; " + Shot(UpLeft, UpRight, Up) + "; press NextShotButton; " + Shot(Left, Right) + "; wait 3.5; press ToastOKButton; wait 1; press ToastOKButton; wait 1; look; press ChallengesButton; wait 1; press SmallChoiceB; wait 3; look; press ToastOKButton; wait 1; key Escape; wait 1; look");
 		Assert.Contains("[popup] SmallChoicePopup: Leave the game? | The game ends here.", o);
 		Assert.Contains("screen: _08Retry", o);
 		Assert.Contains("Missed! Retry the shot for | 50 | shot 1: miss", o);
@@ -60,6 +60,7 @@ public class GameplayJobsTests
 		Assert.Contains("[popup] Toast: New title | You are now a Fan!\n[popup] Toast: Daily reward | You received 25 tokens.\n[popup] Toast: Personal highscore | You set a new personal highscore!", o);
 		Assert.Contains("[popup] SmallChoicePopup: Back to the challenges?", o);
 		Assert.Contains("scene: Menu\nscreen: _03SelectChallenge", o);
+		Assert.Matches("Your best: \\| [1-9]", o); // the list asks for the details again after the score is submitted
 		Assert.Contains("Tokens: | 445", Last(o)); // a new account's 500, less the energy drink's 30 and the retry's 50, and the day's first game's 25
 		Assert.Equal("", Clean(o));
 	}

@@ -124,7 +124,8 @@ public class MenuJobsTests
 	[Fact]
 	public void Job06_ChallengeList()
 	{
-		var o = Run(SignInDemo + "; press ToastOKButton; wait 1; press PlayButton; wait 3; look; press PrizeButton; wait 2; look; press TextOKButton; wait 1; press RulesButton; wait 1; press TextOKButton; press League1; look; press ToastOKButton; wait 1; press ToastOKButton; wait 1; key Escape; press HallOfFameButton; wait 3; look");
+		// The list is first cached while signed out; signing in asks for it again.
+		var o = Run("wait 2; press PlayButton; wait 3; key Escape; " + SignInDemo + "; press ToastOKButton; wait 1; press PlayButton; wait 3; press Dot(Clone); wait 1; look; press PrizeButton; wait 2; look; press TextOKButton; wait 1; press RulesButton; wait 1; press TextOKButton; press League1; look; press ToastOKButton; wait 1; press ToastOKButton; wait 1; key Escape; press HallOfFameButton; wait 3; look");
 		Assert.Contains("screen: _03SelectChallenge", o);
 		foreach (var t in new[] { "Champions Cup", "City Derby", "Gala Night", "Quarter final", "Play to compete", "[locked]" }) Assert.Contains(t, o);
 		Assert.Contains("[popup] Toast: New league | The Quarter final has started in Champions Cup!", o);
