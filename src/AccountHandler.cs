@@ -252,6 +252,8 @@ public static class AccountHandler
 		// sign-in with the email prefilled.
 		if(result.Error == "EmailExists")
 		{
+			// This request ends here, with no HandleError to balance its spinner count.
+			SpinningFootballManager.DecreaseSpinningFootball();
 			if (result.Data.ContainsKey("Email"))
 				mMergeEmail = result.Data["Email"].ToString();
 
@@ -276,12 +278,14 @@ public static class AccountHandler
 	}
 
 	/// <summary>
-	/// Every request passes through here: empty values or no network end the request with an error,
-	/// otherwise the spinner count goes up. Each success here must be matched by one HandleCommon
-	/// or HandleError.
+	/// Every request passes through here and the spinner count goes up: empty values or no network
+	/// end the request with an error, whose HandleError lowers it again. Each success here must be
+	/// matched by one successful HandleCommon or one HandleError.
 	/// </summary>
 	private static bool CanSendRequest(params string[] data)
 	{
+		SpinningFootballManager.IncreaseSpinningFootball();
+
 		foreach(string value in data)
 		{
 			if(string.IsNullOrEmpty(value))
@@ -297,27 +301,28 @@ public static class AccountHandler
 			return false;
 		}
 
-		SpinningFootballManager.IncreaseSpinningFootball();
-
 		return true;
 	}
 
 	private static void HandleCommon(WebResult result, bool does_initialization) {
-		// Balances the increase from CanSendRequest; on failure the HandleError that follows
-		// decreases again.
-		SpinningFootballManager.DecreaseSpinningFootball();
+		// A sign-up's name stands for this answer alone.
+		string potentialDisplayName = mPotentialDisplayName;
+		mPotentialDisplayName = string.Empty;
 
+		// On failure the HandleError that follows, or the request sent in its place, balances the
+		// increase from CanSendRequest.
 		if(result.Success == false) {
 			return;
 		}
+		SpinningFootballManager.DecreaseSpinningFootball();
 		if(result.Data.ContainsKey("TokenId")) {
 			// Casts throw if the server sends a non-string value.
 			TokenID = (string)result.Data["TokenId"];
 		}
 		if(result.Data.ContainsKey("DisplayName")) {
 			DisplayName = (string)result.Data["DisplayName"];
-		} else if(!string.IsNullOrEmpty(mPotentialDisplayName))
-			DisplayName = mPotentialDisplayName;
+		} else if(!string.IsNullOrEmpty(potentialDisplayName))
+			DisplayName = potentialDisplayName;
 
 
 		if(result.Data.ContainsKey("SupporterTitleScore"))
@@ -365,8 +370,7 @@ public static class AccountHandler
 	// ERROR
 	public static void HandleError(string error)
 	{
-		// Also called for Facebook failures that never went through CanSendRequest, so the count
-		// can drop without a matching increase.
+		// Ends a request that CanSendRequest counted, sent or not.
 		SpinningFootballManager.DecreaseSpinningFootball();
 
 		switch(error)

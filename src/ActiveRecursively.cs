@@ -31,10 +31,13 @@ public class ActiveRecursively : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Acts only on the objects gathered by Initialize; children added later are not included.
+    /// Acts only on the objects gathered by Initialize on the first call; children added later are
+    /// not included.
     /// </summary>
     public void SetActiveRecursively(bool state)
     {
+        if (mGO == null)
+            Initialize();
         for (int i = 0; i < mGO.Length; i++ )
         {
             mGO[i].SetActive( state );

@@ -24,9 +24,9 @@ public class ChallengeDataTest : MonoBehaviour
 
 			if (!mResult.Success)
 			{
-				// The message is built but not shown anywhere.
 				message += ": " +PeldevioLanguageManager.Get(mResult.Error);
 			}
+			Debug.Log(message);
 
 			if (mResult.Success)
 			{

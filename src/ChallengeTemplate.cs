@@ -262,6 +262,11 @@ public class ChallengeTemplate : MonoBehaviour
 			// as the top.
 			mIsHighest = Mathf.Approximately((float)ownScore, (float)mData.mRounds[league].Division.mHighestScore) && ownScore > 2;
 		}
+		else
+		{
+			mQualified = false;
+			mIsHighest = false;
+		}
 
 		mIsFinalLeague = mData.mRounds[league].mType == "Final";
 
@@ -473,7 +478,7 @@ public class ChallengeTemplate : MonoBehaviour
 				{
 					showQualify = false; // future league: hide this
 				}
-				else if(mData.mRounds[currentLeagueIndex].Division.mStatus == DivisionStatus.CanPlay)
+				else if(mData.mRounds[currentLeagueIndex].Division != null && mData.mRounds[currentLeagueIndex].Division.mStatus == DivisionStatus.CanPlay)
 				{
 					showQualify = true; // current league just opened: show this
 				}
@@ -564,16 +569,17 @@ public class ChallengeTemplate : MonoBehaviour
 
 
 					string templateName = "CHT_W";
+					string shortPrize = mData.mPrizes.Length > 0 ? mData.mPrizes[0] : PeldevioLanguageManager.Get("SELECT_CHALLENGE_NO_PRIZE");
 					Dictionary<string, string> templateData = new Dictionary<string, string>();
 					templateData.Add("<challenge name>", mData.mName);
 					templateData.Add("<score>", Math.Floor(division.mOwnScore).ToString());
-					templateData.Add("<short prize text>", mData.mPrizes[0]);
+					templateData.Add("<short prize text>", shortPrize);
 					
 					SocialManager.ShareOnFacebook(templateName, templateData);
 
 					OpenGraphCentral.ActOnPrize(OGC.Win, mData.mChallengeID, string.Empty, delegate()
 					{
-						ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_TITLE"), PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_0") + " " + mData.mPrizes[0] + " " + PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_1") + " " + mData.mName + "!");
+						ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_TITLE"), PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_0") + " " + shortPrize + " " + PeldevioLanguageManager.Get("TOAST_WON_THE_CHALLENGE_DESC_PART_1") + " " + mData.mName + "!");
 					});
 				}
 			}
@@ -594,6 +600,8 @@ public class ChallengeTemplate : MonoBehaviour
 				
 				if(fillAmount < 1)
 				{
+					mBestScoreSlider.gameObject.SetActive(true);
+					mBestScorePercentage.gameObject.SetActive(true);
 					mBestScoreSlider.Value = (float)fillAmount;
 					mBestScorePercentage.Text = (Math.Floor(fillAmount * 1000) / 10).ToString() + "%";
 				}

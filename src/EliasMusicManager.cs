@@ -63,12 +63,11 @@ public class EliasMusicManager : MonoBehaviour
 		//if already playing, pick the playing one, and set it to full volume
 		LolMusic m = MusicPlaying(id);
 		// Restarting a track that is already playing cancels a pending fade-out instead of
-		// starting a second copy. Because MusicPlaying returns null while music is disabled, each
-		// call made while muted adds a new source.
+		// starting a second copy, muted or not; while muted it stays silent.
 		if (m != null)
 		{
 			m.fadeOutAndStop = false;
-			m.fadeToVolume = 1;
+			m.fadeToVolume = MusicEnabled ? 1 : 0;
 			m.fadeVolumeSpeed = 1;
 			
 			m.fadeToPitch = 1;
@@ -134,8 +133,8 @@ public class EliasMusicManager : MonoBehaviour
 		if (m != null)
 		{
 			m.fadeOutAndStop = false;
-			m.source.volume = volume;
-			m.source.pitch = pitch;
+			m.source.volume = m.fadeToVolume = MusicEnabled ? volume : 0;
+			m.source.pitch = m.fadeToPitch = pitch;
 			return;
 		}
 		
@@ -200,7 +199,7 @@ public class EliasMusicManager : MonoBehaviour
 		if (m != null)
 		{
 			m.fadeOutAndStop = false;
-			m.fadeToVolume = tovolume;
+			m.fadeToVolume = MusicEnabled ? tovolume : 0;
 			m.fadeVolumeSpeed = fadespeed; 
 			return;
 		}
@@ -466,12 +465,6 @@ public class EliasMusicManager : MonoBehaviour
 	public static LolMusic MusicPlaying(string id)
 	{
 		if (Local == null)
-		{
-			return null;
-		}
-		
-		//if music is off, nothing counts as playing
-		if (!MusicEnabled)
 		{
 			return null;
 		}

@@ -39,8 +39,8 @@ public class FitSpriteTextFontSize : MonoBehaviour {
 
     void OnLevelWasLoaded(int Level)
     {
-        // The static list is cleared on every level load so it keeps no destroyed instances.
-        mInstances.Clear();
+        // Destroyed instances are dropped on every level load; the loaded scene's own stay.
+        mInstances.RemoveAll(instance => instance == null);
     }
 
     public static void FitAllTexts()
@@ -51,9 +51,12 @@ public class FitSpriteTextFontSize : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// A text with no max width has no size read yet (-1.33) and is left as it is.
+    /// </summary>
     void FitText()
     {
-        if(mSpriteText == null)
+        if(mSpriteText == null || mMaxSize == -1.33f)
         {
             return;
         }

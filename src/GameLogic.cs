@@ -222,10 +222,9 @@ public class GameLogic : MonoBehaviour
 		{
 			MenuManager.GoToMenuScreen("_08Retry");
 			ScoreSummaryManager.ShotIndicator[] array = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
-			for (int i = 0; i < array.Length; i++)
+			// Shots past the indicators have none to read and keep the default look.
+			for (int i = 0; i < array.Length && i < GameLogic.Instance.mIndicators.Length; i++)
 			{
-				// Assumes at least as many indicators as shots, unlike the guarded index checks
-				// elsewhere.
 				array[i] = GameLogic.Instance.mIndicators[i].mLastIndicate;
 			}
 			ScoreSummaryManager.IndicateShots(array);
@@ -233,7 +232,7 @@ public class GameLogic : MonoBehaviour
 		else
 		{
 			ScoreSummaryManager.ShotIndicator[] array2 = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
-			for (int j = 0; j < array2.Length; j++)
+			for (int j = 0; j < array2.Length && j < GameLogic.Instance.mIndicators.Length; j++)
 			{
 				array2[j] = GameLogic.Instance.mIndicators[j].mLastIndicate;
 			}
@@ -257,7 +256,7 @@ public class GameLogic : MonoBehaviour
 			if (flag)
 			{
 				ScoreSummaryManager.ShotIndicator[] array = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < array.Length && i < GameLogic.Instance.mIndicators.Length; i++)
 				{
 					array[i] = GameLogic.Instance.mIndicators[i].mLastIndicate;
 				}

@@ -24,6 +24,8 @@ public class LanguageChoicePopup : Popup {
 			for(int i = 0; i < mButtons.Length; i++){
 				mButtons[i].Initiate(LanguageSettingsManager.Local,i,mButtons[i].name == code);
 			}
+			// Hidden above, this popup gets no OnEnable now: a request made before it woke runs here.
+			OnEnable();
 		}
 		else{
 			GameObject.Destroy(gameObject);

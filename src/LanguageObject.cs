@@ -9,9 +9,9 @@ public class LanguageObject : MonoBehaviour {
 		Transform[] trans = GetComponentsInChildren<Transform>();
 		string code = PeldevioLanguageManager.GetLanguageCode();
 		for (int i = 0; i < trans.Length; i++) {
-			// GetComponentsInChildren includes this object's own transform, so it is skipped to
-			// stay active.
-			if (trans[i] != transform){
+			// Only the direct children are switched; this object and the chosen child's own
+			// contents keep their state.
+			if (trans[i].parent == transform){
 				GameObject go = trans[i].gameObject;
 				go.SetActive(go.name == code);
 			}

@@ -293,8 +293,8 @@ public class LikeServerScoreCalculator : MonoBehaviour {
 
         // Shorthand notation used in calculations to figure out how long/short a swipe was. Written TS and AS,
         // capital letters, for easy distinction from the TimingScore and AngleScore variables below. 
-        var TS = 1 - Math.Abs(Math.Min(swipe.TimingOffset, Local.TimingFail)/Local.TimingFail);
-        var AS = 1 - Math.Abs(Math.Min(swipe.AngleOffset, Local.AngleFail)/Local.AngleFail);
+        var TS = 1 - Math.Min(Math.Abs(swipe.TimingOffset), Local.TimingFail)/Local.TimingFail;
+        var AS = 1 - Math.Min(Math.Abs(swipe.AngleOffset), Local.AngleFail)/Local.AngleFail;
         // These calculations below match what the legacy code is doing.
         var timingscoreA = TS*(1 + TimingBonus*(1 - TS));
         // A value of 0 or below scores 0 instead of raising 0 to a negative power.

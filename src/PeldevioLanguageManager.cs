@@ -138,6 +138,8 @@ public class PeldevioLanguageManager {
 		string language = PlayerPrefs.GetString("UsedLanguage");
 		DebugManager.Log("PeldevioLang","PleyerPrefs[UsedLanguage]:"+language);
 		mCurrentLanguage = CSVParser.Load(language);
+		// The key list is made again for the language now loaded.
+		mKeys = null;
 		// The shown name comes from the file's LanguageInUse entry, not from the stored
 		// preference.
 		mLanguageName = mCurrentLanguage["LanguageInUse"];

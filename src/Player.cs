@@ -61,7 +61,7 @@ public class Player : MonoBehaviour {
 	public void BuyForCoins()
 	{
 		// Count how much progress is short
-		PlayerManager.IncreaseProgress( mProgressCost - mProgress + 2 );
+		PlayerManager.IncreaseProgress( mProgressCost - mProgress );
 		mProgress = mProgressCost;
 		mIsUnlocked = true;
 		ProgressBar = 1.0f;

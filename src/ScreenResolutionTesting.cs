@@ -17,7 +17,10 @@ public class ScreenResolutionTesting : MonoBehaviour {
 		{
 			mNames[i] = i + ": " + mResolution[i].ToString();
 		}
-		SetActive(0);
+		if(mResolution.Length > 0)
+		{
+			SetActive(0);
+		}
 	}
 
 	void OnGUI()

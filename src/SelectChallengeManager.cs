@@ -433,15 +433,15 @@ public class SelectChallengeManager : MonoBehaviour
 			}
 		}
 		
-		// The single-challenge toast names the last kept challenge and its first prize, so it
-		// needs at least one challenge and one prize.
+		// The single-challenge toast names the last kept challenge and its first prize (or the
+		// no-prize text), so it needs at least one challenge.
 		if(ChallengeTemplate.mNewChallenges > 1)
 		{
 			ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGES_AVAILABLE_TITLE"), PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGES_AVAILABLE_DESC"));
 		}
 		else if(ChallengeTemplate.mNewChallenges == 1)
 		{
-			ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_AVAILABLE_TITLE"), PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_AVAILABLE_DESC_PART_0") + " " + mChallenges[mChallenges.Length-1].mName + " " + PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_AVAILABLE_DESC_PART_1") + " " + mChallenges[mChallenges.Length-1].mPrizes[0] + "!");
+			ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_AVAILABLE_TITLE"), PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_AVAILABLE_DESC_PART_0") + " " + mChallenges[mChallenges.Length-1].mName + " " + PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_AVAILABLE_DESC_PART_1") + " " + (mChallenges[mChallenges.Length-1].mPrizes.Length > 0 ? mChallenges[mChallenges.Length-1].mPrizes[0] : PeldevioLanguageManager.Get("SELECT_CHALLENGE_NO_PRIZE")) + "!");
 		}
 		
 		// Reset so the same new challenges are not announced again on the next refresh.

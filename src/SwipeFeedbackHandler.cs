@@ -90,6 +90,10 @@ public class SwipeFeedbackHandler : MonoBehaviour
     public static void SpeedBoom()
     {
         CameraController.Shake(Instance.mBoomShakeForce, Instance.mBoomShakeTime);
+        if(!GameplayQuality.EffectIsHigh)
+        {
+            return;
+        }
         Instance.mSpeedBoom.Play();
         Instance.mSpeedBoomParticles.Emit(100);
     }

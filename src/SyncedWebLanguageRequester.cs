@@ -133,6 +133,10 @@ public class SyncedWebLanguageRequester : MonoBehaviour {
 						}
 						
 						language.mLanguageValues = CSVParser.parseLanguage(translationDataRequest.text);
+						// Kept for the next start, which reads them in WebSyncedLanguage.
+						language.mLanguageVersion = version;
+						PlayerPrefs.SetString(language.mTeam +"_"+ language.mLanguage +"_web", translationDataRequest.text);
+						PlayerPrefs.SetInt(language.mTeam +"_"+ language.mLanguage +"_web_version", version);
 					}
 					else
 					{
@@ -337,9 +341,9 @@ public class WebSyncedLanguage
 			string PlayerPrefKey = team +"_"+ language +"_web";
 			if(PlayerPrefs.HasKey(PlayerPrefKey) || mLanguageVersion != 0)
 			{
-				// The parse result is not assigned, so mLanguageValues stays null until a web
-				// download fills it.
-				CSVParser.parseLanguage(PlayerPrefs.GetString(PlayerPrefKey));
+				// The stored texts and their version stand until a newer download.
+				mLanguageVersion = out_lanugageVersion;
+				mLanguageValues = CSVParser.parseLanguage(PlayerPrefs.GetString(PlayerPrefKey));
 			}
 		}
 	}

@@ -4,6 +4,8 @@ public static class Wallet
 
 	public static int Credits { get { return mCredits; } }
 	private static int mCredits = 0;
+	// The request that retries a failed update; it is not retried again.
+	private static WebResult mRetry;
 
     public static int Points { get { return mPoints; } }
 
@@ -39,9 +41,11 @@ public static class Wallet
 			if(result.Error == "InvalidTokenId" || result.Error == "IncorrectApiKey")
 				return;
 
-			// Any other failure retries once per callback and moves the remaining listeners over
-			// to the new request, leaving out this handler, which UpdateRequest has already added.
-			WebResult retry_result = UpdateRequest();
+			// Any other failure retries once and moves the remaining listeners over to the new
+			// request, leaving out this handler, which UpdateRequest has already added.
+			if(result == mRetry)
+				return;
+			WebResult retry_result = mRetry = UpdateRequest();
 			if(retry_result != null && result.OnCompleteEvent != null)
 			{
 				foreach(System.Delegate evt in result.OnCompleteEvent.GetInvocationList())

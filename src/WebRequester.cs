@@ -94,10 +94,12 @@ public class WebRequester : MonoBehaviour
 		if(www.error != null)
 		{
 			result.Failed(www.error);
+			www.Dispose();
 			yield break;
 		}
 
 		var answer = www.text;
+		www.Dispose();
 		// A null dictionary is reported by Complete as "No result in response."
 		result.Complete((Dictionary<string, object>)MiniJSON.Json.Deserialize(answer));
 	}

@@ -70,10 +70,11 @@ public class ScoringTests
 	{
 		World.Fresh();
 		BeginSession(1, 0, 0);
-		BeginShot(0, 3);
+		BeginShot(0, 4);
 		Assert.Equal(1, Swipe(P, 1f), 6);
 		Assert.Equal(0.75, Swipe(S(62.5, 0), 1f), 6);
 		Assert.Equal(0, Swipe(Miss, 1f));
+		Assert.Equal(0, Swipe(S(-1000, -1000), 1f)); // an offset is judged by its size, late or early
 		Assert.Equal(1000, GetResult().mShots[0].mScoreResults[2].mRawTiming);
 	}
 
