@@ -138,6 +138,9 @@ public class MenuJobsTests
 		Assert.Contains("[winner]", hof);
 		Assert.DoesNotContain("City Derby", hof); // running challenges stay in the other list
 		Assert.Contains("[popup] Toast: You won! | You won Signed ball in Winter Classic!", o);
+		// Rival Two qualified in Winter Classic's first league, not in its second: that one shows its share again.
+		var share = Run(SignInDemo.Replace("demo@example.com", "rival2@example.com").Replace("demo1234", "rival2345") + "; press HallOfFameButton; wait 3; press League1; press League2; look");
+		Assert.Contains("Your best: | 30 000 | Rival Two | 93.7%", share);
 	}
 
 	[Fact]
@@ -208,13 +211,17 @@ public class MenuJobsTests
 	public void Job14_Language()
 	{
 		// A device set to German: the game offers English and French, so the first run asks.
-		var o = Play.Run(mServer.URL, "wait 3; look; press LanguageClose; press PlayButton; wait 3; press RulesButton; wait 1; press TextOKButton; key Escape; press SettingsButton; press LanguageButton; wait 1; press French; wait 1; press LanguageClose; key Escape; look".Split("; "), null, "de_DE.UTF-8");
+		var save = Save();
+		var o = Play.Run(mServer.URL, "wait 3; look; press LanguageClose; press PlayButton; wait 3; press RulesButton; wait 1; press TextOKButton; key Escape; press SettingsButton; press LanguageButton; wait 1; press French; wait 1; press LanguageClose; key Escape; look".Split("; "), save, "de_DE.UTF-8");
 		Assert.Contains("[popup] LanguagePopup: Language | Close | English | (chosen) | French", o.Substring(0, o.IndexOf("scene:")));
 		Assert.Contains("Swipe each arrow in its direction as it lights up.", o);
 		Assert.Contains("[popup] TextPopup: Challenge rules", o); // the content host's text wins over the file's "Rules"
 		var after = o.Substring(o.LastIndexOf("screen:"));
 		Assert.Contains("Glissez chaque flèche dans sa direction.", after);
 		Assert.Contains("Practice", after); // no French text: English
+		// The synced texts are kept: the next start has them while the content host can't be reached.
+		var cached = Play.Run(mServer.URL, "wait 3; press PlayButton; wait 3; press RulesButton; wait 1".Split("; "), save, "de_DE.UTF-8", "http://localhost:1/");
+		Assert.Contains("[popup] TextPopup: Challenge rules", cached);
 	}
 
 	[Fact]

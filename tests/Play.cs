@@ -57,10 +57,11 @@ public static class Play
 	// Runs the start with these actions (then quit) in a fresh save folder, or the given one; returns what it printed.
 	public static string Run(Server server, string[] actions, string saveFolder = null) { return Run(server.URL, actions, saveFolder); }
 
-	public static string Run(string url, string[] actions, string saveFolder = null, string language = "en_US.UTF-8")
+	// The content host is reached through the game server, unless a test names another proxy.
+	public static string Run(string url, string[] actions, string saveFolder = null, string language = "en_US.UTF-8", string proxy = null)
 	{
 		saveFolder ??= Directory.CreateTempSubdirectory("save").FullName;
-		var p = Launch("Example.dll", url + " " + saveFolder, url, language);
+		var p = Launch("Example.dll", url + " " + saveFolder, proxy ?? url, language);
 		var output = p.StandardOutput.ReadToEndAsync();
 		foreach (var a in actions) p.StandardInput.WriteLine(a);
 		p.StandardInput.WriteLine("quit");
