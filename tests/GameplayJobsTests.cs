@@ -1,6 +1,6 @@
-// One test per gameplay job of JOBS.md (9, 10, and the gameplay parts of 15, 16, 17): the start run with typed
-// actions against the server stand-in, checking what the user sees. Swipes: screen 800x480, y grows upwards; each
-// arrow is perfect 1.5 s into its 2 s life, the arrows of a shot come 1 s apart.
+// One test per gameplay job (practice, challenge, and the gameplay parts of sound, navigation and tutorial): the
+// start run with typed actions against the server stand-in, checking what the user sees. Swipes: screen 800x480, y grows
+// upwards; each arrow is perfect 1.5 s into its 2 s life, the arrows of a shot come 1 s apart.
 using System;
 using System.IO;
 using System.Linq;
@@ -26,7 +26,7 @@ public class GameplayJobsTests
 	static string Clean(string output) { return string.Join("\n", output.Split('\n').Where(l => l.StartsWith("Error") || l.StartsWith("Exception") || l.StartsWith("no control"))); }
 
 	[Fact]
-	public void Job09_PracticeGame()
+	public void PracticeGame()
 	{
 		var save = Directory.CreateTempSubdirectory("save").FullName;
 		var o = Run(Practice + "; " + Shot(Up) + "; look; press NextShotButton; " + Shot(Right, Up) + "; press NextShotButton; " + Shot(Left, Up, Right) + "; look; press MainMenuButton; wait 2; look", save);
@@ -44,7 +44,7 @@ public class GameplayJobsTests
 	}
 
 	[Fact]
-	public void Job10_ChallengeGame()
+	public void ChallengeGame()
 	{
 		string mail = "g" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
 		var o = Run("wait 2; press MenuSignUp; press TermsButton; type SignUpName Striker; type SignUpEmail " + mail + "; type SignUpEmail2 " + mail
@@ -66,7 +66,7 @@ public class GameplayJobsTests
 	}
 
 	[Fact]
-	public void Job15_SoundInGame()
+	public void SoundInGame()
 	{
 		// Effects, cartoon sounds and the game's music play through SoundManager and EliasMusicManager without a fault,
 		// with the sound on and after the toggle mutes it.
@@ -82,7 +82,7 @@ public class GameplayJobsTests
 	}
 
 	[Fact]
-	public void Job16_LoadingScreenAndBack()
+	public void LoadingScreenAndBack()
 	{
 		var o = Run("wait 2; press PracticeButton; press BoostPlay; look; wait 1; look; press SkipTutorialButton; key Escape; key Escape; look; wait 2; look");
 		Assert.Contains("scene: LoadingScene\nscreen: \npopups: \ntexts: Loading...", o);
@@ -92,7 +92,7 @@ public class GameplayJobsTests
 	}
 
 	[Fact]
-	public void Job17_Tutorial()
+	public void Tutorial()
 	{
 		var save = Directory.CreateTempSubdirectory("save").FullName;
 		var on = Run("wait 2; press PracticeButton; press BoostPlay; wait 1; look; press SkipTutorialButton; look; " + Shot(Up) + "; look", save);

@@ -1,4 +1,4 @@
-// One test per menu-side job of JOBS.md: the start run with typed actions against the server stand-in, checking
+// One test per menu-side job: the start run with typed actions against the server stand-in, checking
 // what the user sees (screens, popups, toasts, labels).
 using System;
 using System.IO;
@@ -33,7 +33,7 @@ public class MenuJobsTests
 	static string RunAt(string url, string actions) { return Play.Run(url, actions.Split("; ")); }
 
 	[Fact]
-	public void Job01_StartAndConnect()
+	public void StartAndConnect()
 	{
 		var save = Save();
 		Run(SignUp(NewEmail()), save);
@@ -60,7 +60,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job02_SignUpByEmail()
+	public void SignUpByEmail()
 	{
 		var email = NewEmail();
 		var o = Run("wait 2; press MenuSignUp; press SignUpButton; press TermsButton; type SignUpName Tom; press SignUpButton; wait 1; " + Dismiss
@@ -80,7 +80,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job03_SignInAndSignOut()
+	public void SignInAndSignOut()
 	{
 		var o = Run("wait 2; press MenuSignUp; press HaveAccount; type SignInEmail demo@example.com; type SignInPassword nope; press SignInButton; wait 2; " + Dismiss
 			+ "; type SignInPassword demo1234; press SignInButton; wait 2; press ChoiceA; wait 1; " + Dismiss + "; look; gui Log Out; wait 6; look");
@@ -99,7 +99,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job04_FacebookWithoutSession()
+	public void FacebookWithoutSession()
 	{
 		var o = Run("wait 2; press MenuSignUp; press TermsButton; press SignUpFacebook; wait 1; " + Dismiss + "; press HaveAccount; press SignInFacebook; wait 1; look");
 		Assert.Equal(2, Regex.Matches(o, Regex.Escape("[popup] SmallTextPopup: Could not sign in with Facebook.")).Count);
@@ -107,7 +107,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job05_AccountSettings()
+	public void AccountSettings()
 	{
 		var o = Run(SignUp(NewEmail()) + "; press MenuProfile; wait 2; type AccountPassword wrong; press AccountAccept; wait 2; " + Dismiss
 			+ "; type AccountName Tom; press AccountAccept; wait 1; " + Dismiss + "; type AccountName Tester; type AccountEmail nope; press AccountAccept; wait 1; " + Dismiss
@@ -122,7 +122,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job06_ChallengeList()
+	public void ChallengeList()
 	{
 		// The list is first cached while signed out; signing in asks for it again.
 		var o = Run("wait 2; press PlayButton; wait 3; key Escape; " + SignInDemo + "; press ToastOKButton; wait 1; press PlayButton; wait 3; press Dot(Clone); wait 1; look; press PrizeButton; wait 2; look; press TextOKButton; wait 1; press RulesButton; wait 1; press TextOKButton; press League1; look; press ToastOKButton; wait 1; press ToastOKButton; wait 1; key Escape; press HallOfFameButton; wait 3; look");
@@ -144,7 +144,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job07_UnlockChallenge()
+	public void UnlockChallenge()
 	{
 		// The list: Champions Cup, City Derby, Spring Trophy, Gala Night (locked, 600 tokens).
 		const string ToGala = "; press PlayButton; wait 3; press ToastOKButton; wait 1; press ToastOKButton; wait 1; press ChallengeRight; press ChallengeRight; press ChallengeRight; wait 1; look; press BuyChallengeButton; wait 1";
@@ -158,7 +158,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job08_SelectPlayer()
+	public void SelectPlayer()
 	{
 		var save = Save();
 		var o = Run(SignUp(NewEmail()) + "; press PlayersButton; wait 2; press ToastOKButton; wait 1; look; press PlayerRight; wait 1; look; press BuyPlayerButton; wait 1; press SmallChoiceB; wait 2; press ToastOKButton; wait 1; press ChoosePlayer; press PlayerRight; wait 1; look; press BuyPlayerButton; wait 1; look; key Escape; wait 1; look", save);
@@ -175,7 +175,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job11_WalletAndTitle()
+	public void WalletAndTitle()
 	{
 		var o = Run(SignInDemo + "; look");
 		Assert.Contains("[popup] Toast: New title | You are now a Supporter!", o);
@@ -184,7 +184,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job12_GetTokens()
+	public void GetTokens()
 	{
 		var o = Run(SignUp(NewEmail()) + "; press TokensButton; wait 2; look; press ProductButton(Clone); wait 1; look; wait 5; look; press VideoButton; wait 1");
 		Assert.Contains("credits_500", o);
@@ -196,7 +196,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job13_Notifications()
+	public void Notifications()
 	{
 		var email = NewEmail();
 		var o = Run("wait 2; press MenuSignUp; press TermsButton; type SignUpName Tester; type SignUpEmail " + email + "; type SignUpEmail2 " + email + "; type SignUpPassword secret1; press SignUpButton; wait 2; press ChoiceB; wait 2");
@@ -208,7 +208,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job14_Language()
+	public void Language()
 	{
 		// A device set to German: the game offers English and French, so the first run asks.
 		var save = Save();
@@ -225,7 +225,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job15_SoundToggle()
+	public void SoundToggle()
 	{
 		var o = Run("wait 2; press SoundButton; look; press SoundButton; look");
 		var looks = o.Split("scene: ");
@@ -234,7 +234,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job16_PopupsAndNavigation()
+	public void PopupsAndNavigation()
 	{
 		var o = Run(SignInDemo + "; press PlayButton; wait 3; key Escape; look; press ToastOKButton; wait 1; look; press ToastOKButton; wait 1; press ToastOKButton; wait 1; key Escape; press SettingsButton; key Escape; look; press PracticeButton; press BoostPlay; wait 1; look; wait 2; look");
 		Assert.Contains("[popup] SpinnerPopup:", o);
@@ -247,7 +247,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job17_Settings()
+	public void Settings()
 	{
 		var o = Run("wait 2; press SettingsButton; look; press TutorialButton; press QualityUp; press QualityDown; look; press TutorialButton; look");
 		var looks = o.Split("scene: ");
@@ -258,7 +258,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job18_About()
+	public void About()
 	{
 		var o = Run("wait 2; press AboutButton; wait 5; look; swipe 10 10 10 10; look");
 		Assert.Equal(new[] { "_14About", "_02MainMenu" }, Screens(o));
@@ -267,7 +267,7 @@ public class MenuJobsTests
 	}
 
 	[Fact]
-	public void Job19_DeveloperTools()
+	public void DeveloperTools()
 	{
 		var o = Run(SignInDemo + "; wait 4; gui 1: (1280.0, 720.0); gui 1: Confetti; key Menu; gui Clear Prefs; gui Log Out; wait 6; look");
 		Assert.Matches("(?m)^50$", o); // TestPriceGet
