@@ -283,9 +283,9 @@ public class ChallengeTemplate : MonoBehaviour
 			string leagueName = PeldevioLanguageManager.Get("SELECT_CHALLENGE_QUARTER_FINAL_LEAGUE");
 			// League names assume four rounds: index 1 is the quarter final, 2 the semi final, 3
 			// the final.
-			if(league == 2)
+			if(league == (int)League.SemiFinal)
 				leagueName = PeldevioLanguageManager.Get("SELECT_CHALLENGE_SEMI_FINAL_LEAGUE");
-			else if(league == 3)
+			else if(league == (int)League.Final)
 				leagueName = PeldevioLanguageManager.Get("SELECT_CHALLENGE_FINAL_LEAGUE");
 
 			if(league > 0)
