@@ -55,12 +55,12 @@ public class FootballHandler : MonoBehaviour
 	{
 		if (FootballHandler.Instance != null)
 		{
-			int num = 0;
+			int i = 0;
 			// Every final-shot effect is cleared, so the array must have no null entries.
-			while (num < FootballHandler.Instance.mFinalShotFXs.Length)
+			while (i < FootballHandler.Instance.mFinalShotFXs.Length)
 			{
-				FootballHandler.Instance.mFinalShotFXs[num].Reset();
-				num++;
+				FootballHandler.Instance.mFinalShotFXs[i].Reset();
+				i++;
 			}
 			if (FootballHandler.Instance.mGoalLaunchAnimation.isPlaying)
 			{
@@ -87,11 +87,11 @@ public class FootballHandler : MonoBehaviour
 	private void LUpdatePosition(float position)
 	{
 		this.mPosition = position;
-		Vector3 position2 = Vector3.zero;
+		Vector3 ballPosition = Vector3.zero;
 		// Only x and y are interpolated; z is left at 0 whatever the start and end depths are.
-		position2.x = Mathf.Lerp(this.mStart.position.x, this.mEnd.position.x, this.mXCurve.Evaluate(this.mPosition));
-		position2.y = Mathf.Lerp(this.mStart.position.y, this.mEnd.position.y, this.mYCurve.Evaluate(this.mPosition));
-		this.mFootball.position = position2;
+		ballPosition.x = Mathf.Lerp(this.mStart.position.x, this.mEnd.position.x, this.mXCurve.Evaluate(this.mPosition));
+		ballPosition.y = Mathf.Lerp(this.mStart.position.y, this.mEnd.position.y, this.mYCurve.Evaluate(this.mPosition));
+		this.mFootball.position = ballPosition;
 		Vector3 eulerAngles = Vector3.zero;
 		// Rotation runs linearly with position, e.g. 0.5 gives 360 degrees when mFinalRotation is
 		// 720.
