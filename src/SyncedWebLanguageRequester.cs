@@ -335,14 +335,14 @@ public class WebSyncedLanguage
 			PlayerPrefs.SetInt(VersionPlayerPref, mLanguageVersion);
 		}
 		
-		int out_lanugageVersion = PlayerPrefs.GetInt(VersionPlayerPref);
-		if(out_lanugageVersion != 0)
+		int storedVersion = PlayerPrefs.GetInt(VersionPlayerPref);
+		if(storedVersion != 0)
 		{
 			string PlayerPrefKey = team +"_"+ language +"_web";
 			if(PlayerPrefs.HasKey(PlayerPrefKey) || mLanguageVersion != 0)
 			{
 				// The stored texts and their version stand until a newer download.
-				mLanguageVersion = out_lanugageVersion;
+				mLanguageVersion = storedVersion;
 				mLanguageValues = CSVParser.parseLanguage(PlayerPrefs.GetString(PlayerPrefKey));
 			}
 		}
