@@ -16,7 +16,7 @@ public class LanguageChoicePopup : Popup {
 	/// </summary>
 	public override void Awake(){
 		base.Awake();
-		if(Local == (LanguageChoicePopup)null){
+		if(Local == null){
 			Local = this;
 			Configure();
 			string code = PeldevioLanguageManager.UsedLanguage;
@@ -36,7 +36,7 @@ public class LanguageChoicePopup : Popup {
 	/// Runs a language chooser request that arrived before any instance existed.
 	/// </summary>
 	void OnEnable(){
-		if(wantsLanguageSelect && Local != (LanguageChoicePopup)null){
+		if(wantsLanguageSelect && Local != null){
 			wantsLanguageSelect = false;
 			ShowLanguageSelect();
 		}
@@ -58,7 +58,7 @@ public class LanguageChoicePopup : Popup {
 	/// With no instance yet, the request is saved and shown on the first OnEnable.
 	/// </summary>
 	public static void ShowLanguageSelect(){
-		if(Local == (LanguageChoicePopup)null){
+		if(Local == null){
 			wantsLanguageSelect = true;
 			return;
 		}
@@ -68,7 +68,7 @@ public class LanguageChoicePopup : Popup {
 	}
 	
 	static private void Configure(){
-		if(Local == (LanguageChoicePopup)null)
+		if(Local == null)
 			return;
 		string[] tags = TeamCentralControl.AvailableLanguages;
 		Local.mButtons = new LanguageSettingButton[tags.Length];
