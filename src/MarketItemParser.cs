@@ -11,14 +11,14 @@ public static class MarketItemParser
 	{
 		List<object> parsedMarketList = (List<object>)data;
 
-		List<MarketItem> list = new List<MarketItem>();
+		List<MarketItem> items = new List<MarketItem>();
 
 		for (int i = 0; i < parsedMarketList.Count; i++)
 		{
-			list.Add(new MarketItem(parsedMarketList[i]));
+			items.Add(new MarketItem(parsedMarketList[i]));
 		}
 
-		return list;
+		return items;
 	}
 }
 
