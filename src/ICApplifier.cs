@@ -30,8 +30,7 @@ public class ICApplifier : MonoBehaviour
 	/// </summary>
 	static void Initialize ()
 	{
-		string gameID = TeamCentralControl.ApplifierGameID;
-		if(string.IsNullOrEmpty(gameID))
+		if(string.IsNullOrEmpty(TeamCentralControl.ApplifierGameID))
 		{
 			Debug.LogWarning("Could not find an Applifier ID. Skipping Applifier initialization.");
 			return;
