@@ -64,8 +64,8 @@ public class SelectChallengeManager : MonoBehaviour
 	/// </summary>
 	private static SelectChallengeManager Local;
 
-	private RaycastHit ungh;
-	private Ray roy;
+	private RaycastHit mHit;
+	private Ray mRay;
 
 	void Awake()
 	{
@@ -125,15 +125,15 @@ public class SelectChallengeManager : MonoBehaviour
 		{
 			// Selection is whichever screen sits nearest mChallengeNearestThisIsSelected, so it
 			// changes while the list is being dragged; -1 when there are no screens.
-			int IIndex = GetSelectedChallengeIndex();
+			int selectedIndex = GetSelectedChallengeIndex();
 			
-			if(mSavedCurIndex != IIndex)
+			if(mSavedCurIndex != selectedIndex)
 			{
-				mSavedCurIndex = IIndex;
+				mSavedCurIndex = selectedIndex;
 				mHasUpdatedState = false;
 			}
 			
-			if(IIndex <= 0)
+			if(selectedIndex <= 0)
 			{
 				if(mLeftArrow.activeSelf)
 				{
@@ -145,7 +145,7 @@ public class SelectChallengeManager : MonoBehaviour
 				mLeftArrow.SetActive(true);
 			}
 			
-			if(IIndex >= (mChallengeScreens.Length-1))
+			if(selectedIndex >= (mChallengeScreens.Length-1))
 			{
 				if(mRightArrow.activeSelf)
 				{
@@ -159,13 +159,13 @@ public class SelectChallengeManager : MonoBehaviour
 			
 			// Bounds checked against mChallenges, which has one entry per spawned screen once
 			// RefreshChallengeData has run.
-			CanStartSelected = IIndex >= 0 && IIndex < mChallenges.Length && mChallenges[IIndex].mHasStarted;
+			CanStartSelected = selectedIndex >= 0 && selectedIndex < mChallenges.Length && mChallenges[selectedIndex].mHasStarted;
 				
 			for(int i = 0; i < mDots.Length; ++i)
 			{
 				if(mDots[i] != null)
 				{
-					if(i == IIndex)
+					if(i == selectedIndex)
 					{
 						Vector3 vScale = mDots[i].transform.localScale;
 						// Dots ease towards their target size at mSelectedDotScaleSpeed units per
@@ -198,7 +198,7 @@ public class SelectChallengeManager : MonoBehaviour
 				}
 				else
 				{
-					switch (mChallengeScreens[IIndex].mAvailability)
+					switch (mChallengeScreens[selectedIndex].mAvailability)
 					{
 						case ChallengeAvailability.UNAVAILABLE:
 							break;
@@ -215,7 +215,7 @@ public class SelectChallengeManager : MonoBehaviour
 							{
 								mBuyButton.SetActive(true);
 								mBuyCost.renderer.enabled = true;
-								mBuyCost.Text = mChallenges[IIndex].mCost.ToString();
+								mBuyCost.Text = mChallenges[selectedIndex].mCost.ToString();
 							}
 							break;
 						// Shows the same buy button as CAN_UNLOCK; BuyChallenge then sends the
@@ -225,7 +225,7 @@ public class SelectChallengeManager : MonoBehaviour
 							{
 								mBuyButton.SetActive(true);
 								mBuyCost.renderer.enabled = true;
-								mBuyCost.Text = mChallenges[IIndex].mCost.ToString();
+								mBuyCost.Text = mChallenges[selectedIndex].mCost.ToString();
 							}
 							break;
 					}
@@ -333,7 +333,7 @@ public class SelectChallengeManager : MonoBehaviour
 		mChallenges = challengeList.ToArray();
 		challengeList.Clear();
 		
-		ChallengeData[] upcomingChallenges = new ChallengeData[0];
+		ChallengeData[] keptChallenges = new ChallengeData[0];
 		
 		DateTime lCurTime = DateTime.UtcNow;
 		
@@ -343,16 +343,16 @@ public class SelectChallengeManager : MonoBehaviour
 		for(int i=0;i<mChallenges.Length;++i)
 		{
 			bool bGoNext = false;
-			// Despite its name, upcomingChallenges collects every challenge kept by this filter,
+			// keptChallenges collects every challenge kept by this filter,
 			// not only future ones.
 			if (lCurTime < mChallenges[i].mStartDate && !this.beHallOfFame)
 			{
-				ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
+				ArrayHelper.AddObjectToArray(mChallenges[i],keptChallenges,out keptChallenges);
 				bGoNext = true;
 			}
 			else if (lCurTime >= mChallenges[i].mEndDate && this.beHallOfFame)
 			{
-				ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
+				ArrayHelper.AddObjectToArray(mChallenges[i],keptChallenges,out keptChallenges);
 				bGoNext = true;
 			}
 			
@@ -367,32 +367,32 @@ public class SelectChallengeManager : MonoBehaviour
 					{
 						if(j == 0 && !this.beHallOfFame)
 						{
-							ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
+							ArrayHelper.AddObjectToArray(mChallenges[i],keptChallenges,out keptChallenges);
 						}
 						else if(j > 0 && this.beHallOfFame)
 						{
-							ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
+							ArrayHelper.AddObjectToArray(mChallenges[i],keptChallenges,out keptChallenges);
 						}
 					}
 					else if(((mChallenges[i].mRounds[j].Division.mStatus == "CanPlay" || (mChallenges[i].mRounds[j].Division.mStatus == "WaitingForResults" && mChallenges[i].mRounds[j].Division.mOwnScore > 2)) != this.beHallOfFame))
 					{
-						ArrayHelper.AddObjectToArray(mChallenges[i],upcomingChallenges,out upcomingChallenges);
+						ArrayHelper.AddObjectToArray(mChallenges[i],keptChallenges,out keptChallenges);
 					}
 					break;
 				}
 			}
 		}
 		
-		mChallenges = upcomingChallenges;
+		mChallenges = keptChallenges;
 		
-		int IIndex = 0;
+		int scrollIndex = 0;
 		// Challenges are populated into scrollable lists
 		for(int i=0;i<mChallenges.Length;++i)
 		{
-			GameObject obj = Instantiate(mChallengeTemplate.gameObject) as GameObject;
+			GameObject screenObject = Instantiate(mChallengeTemplate.gameObject) as GameObject;
 			
-			ChallengeTemplate challengeTemplate = obj.GetComponent<ChallengeTemplate>();
-			mChallengeList.AddItem(obj);
+			ChallengeTemplate challengeTemplate = screenObject.GetComponent<ChallengeTemplate>();
+			mChallengeList.AddItem(screenObject);
 			
 			if(challengeTemplate != null)
 			{
@@ -422,13 +422,13 @@ public class SelectChallengeManager : MonoBehaviour
 				{
 					if(mChallenges[i].mChallengeID == WebServiceParameters.CurrentlySelectedChallengeID)
 					{
-						IIndex = i;
+						scrollIndex = i;
 					}
 				}
 				else
 				{
 					int challLeagueIndex = challengeTemplate.FindCurrentLeague();
-					IIndex = (challLeagueIndex >= 0) ? i : IIndex;
+					scrollIndex = (challLeagueIndex >= 0) ? i : scrollIndex;
 				}
 			}
 		}
@@ -456,7 +456,7 @@ public class SelectChallengeManager : MonoBehaviour
 		}
 		else
 		{
-			mChallengeList.ScrollToItem(IIndex, 0.01f);
+			mChallengeList.ScrollToItem(scrollIndex, 0.01f);
 		}
 		
 		// Add a dot to the array for every challenge
@@ -470,12 +470,12 @@ public class SelectChallengeManager : MonoBehaviour
 		mDots = new GameObject[mChallengeScreens.Length];
 		
 		// Determine the location of the dots' center of filledness
-		Vector3 vDotCenter = mDotCenter.position - mDotPosDiff*(mDots.Length-1)/2.0f;
+		Vector3 firstDotPosition = mDotCenter.position - mDotPosDiff*(mDots.Length-1)/2.0f;
 		
 		// Spawn and place the dots as needed
 		for(int i = 0; i < mDots.Length; ++i)
 		{
-			Vector3 thisDotPos = vDotCenter + mDotPosDiff*i;
+			Vector3 thisDotPos = firstDotPosition + mDotPosDiff*i;
 			mDots[i] = Instantiate(mDotTemplate, thisDotPos, Quaternion.identity) as GameObject;
 			mDots[i].transform.parent = mDotCenter;
 			ButtonMakeScrollListScrollToItem but = mDots[i].GetComponentInChildren<ButtonMakeScrollListScrollToItem>();
@@ -491,7 +491,7 @@ public class SelectChallengeManager : MonoBehaviour
 		
 		if(NoHofChallangesText != null)
 		{
-			NoHofChallangesText.gameObject.SetActive(this.beHallOfFame && upcomingChallenges.Length < 1);
+			NoHofChallangesText.gameObject.SetActive(this.beHallOfFame && keptChallenges.Length < 1);
 		}
 		
 		if(mNoChallengeMessage != null)
@@ -674,10 +674,10 @@ public class SelectChallengeManager : MonoBehaviour
 					
 					if(newInd >= 0 && newInd < mChallengeScreens.Length && mChallengeScreens[newInd] != null)
 					{
-						UIListItemContainer lontainr = mChallengeScreens[newInd].GetComponent<UIListItemContainer>();
-						if(lontainr != null)
+						UIListItemContainer listItem = mChallengeScreens[newInd].GetComponent<UIListItemContainer>();
+						if(listItem != null)
 						{
-							mChallengeList.ScrollToItem(lontainr,0.2f);
+							mChallengeList.ScrollToItem(listItem,0.2f);
 						}
 					}
 				}
@@ -703,17 +703,17 @@ public class SelectChallengeManager : MonoBehaviour
 	private ChallengeData mChallengeBeingBought;
 	void PerformPurchase()
 	{
-		int spinChall = GetSelectedChallengeIndex();
-		ChallengeTemplate spinCurrentChallenge = GetSelectedChallenge();
+		int selectedIndex = GetSelectedChallengeIndex();
+		ChallengeTemplate selectedChallenge = GetSelectedChallenge();
 		
 		List<string> itms = new List<string>();
 		// Buys the first prerequisite item, which is what unlocks the challenge; the challenge is
 		// remembered so the reply can be matched to it.
-		itms.Add(mChallenges[spinChall].mPrerequisites[0]);
-		mChallengeBeingBought = mChallenges[spinChall];
+		itms.Add(mChallenges[selectedIndex].mPrerequisites[0]);
+		mChallengeBeingBought = mChallenges[selectedIndex];
 		
 		Debug.Log("Request purchase of item: " + mChallengeBeingBought.mPrerequisites[0]);
-		WebServices.BuyItems(BoostPlayerManager.TmpSessionID, itms, spinCurrentChallenge.mCost).OnCompleteEvent = BuyChallengeRequestDone;
+		WebServices.BuyItems(BoostPlayerManager.TmpSessionID, itms, selectedChallenge.mCost).OnCompleteEvent = BuyChallengeRequestDone;
 		// Paired with the DecreaseSpinningFootball call at the start of BuyChallengeRequestDone,
 		// which runs on success and on failure.
 		SpinningFootballManager.IncreaseSpinningFootball();
