@@ -105,9 +105,9 @@ public class SelectPlayerManager : MonoBehaviour
 					}
 					else
 					{
-						Vector3 localScale2 = this.mDots[i].transform.localScale;
-						localScale2 = Vector3.MoveTowards(localScale2, Vector3.one, Time.deltaTime * this.mSelectedDotScaleSpeed);
-						this.mDots[i].transform.localScale = localScale2;
+						Vector3 localScale = this.mDots[i].transform.localScale;
+						localScale = Vector3.MoveTowards(localScale, Vector3.one, Time.deltaTime * this.mSelectedDotScaleSpeed);
+						this.mDots[i].transform.localScale = localScale;
 					}
 				}
 			}
@@ -115,8 +115,8 @@ public class SelectPlayerManager : MonoBehaviour
 		this.UpdateDotSweepSelection();
 	}
 
-	private RaycastHit ungh;
-	private Ray roy;
+	private RaycastHit mHit;
+	private Ray mRay;
 
 	private void UpdateDotSweepSelection()
 	{
@@ -161,27 +161,27 @@ public class SelectPlayerManager : MonoBehaviour
 		{
 			// This flag makes a failed forced purchase end without an error popup.
 			this.mBoughtWithPoints = true;
-			List<string> list = new List<string>();
+			List<string> itemGuids = new List<string>();
 			this.mPlayerBeingBought = PlayerManager.mForcePurchase;
-			list.Add(this.mPlayerBeingBought.mGUID);
-			WebServices.BuyItemsWithPoints(BoostPlayerManager.TmpSessionID, list, this.mPlayerBeingBought.mProgressCost).OnCompleteEvent = this.PlayerBuyRequestDone;
+			itemGuids.Add(this.mPlayerBeingBought.mGUID);
+			WebServices.BuyItemsWithPoints(BoostPlayerManager.TmpSessionID, itemGuids, this.mPlayerBeingBought.mProgressCost).OnCompleteEvent = this.PlayerBuyRequestDone;
 			SpinningFootballManager.IncreaseSpinningFootball();
 		}
 		this.mPlayerScreens = new PlayerTemplate[0];
 		this.mPlayerList.ClearList(true);
 		this.mPlayers = PlayerManager.GetPlayers();
-		int num = 0;
+		int startIndex = 0;
 		// Index 0 is already the default, so only an in-range positive index is used.
 		if (PlayerManager.LastUsedPlayer > 0 && PlayerManager.LastUsedPlayer < this.mPlayers.Length)
 		{
-			num = PlayerManager.LastUsedPlayer;
+			startIndex = PlayerManager.LastUsedPlayer;
 		}
 		for (int i = 0; i < this.mPlayers.Length; i++)
 		{
 			this.mPlayers[i].UpdateCost();
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.mPlayerTemplate.gameObject) as GameObject;
-			PlayerTemplate component = gameObject.GetComponent<PlayerTemplate>();
-			this.mPlayerList.AddItem(gameObject);
+			GameObject screenObject = UnityEngine.Object.Instantiate(this.mPlayerTemplate.gameObject) as GameObject;
+			PlayerTemplate component = screenObject.GetComponent<PlayerTemplate>();
+			this.mPlayerList.AddItem(screenObject);
 			if (component != null)
 			{
 				component.MakeMeBeautiful(this.mPlayers[i]);
@@ -189,7 +189,7 @@ public class SelectPlayerManager : MonoBehaviour
 			}
 		}
 		// Jumps almost instantly to the starting player instead of animating the scroll.
-		this.mPlayerList.ScrollToItem(num, 0.001f);
+		this.mPlayerList.ScrollToItem(startIndex, 0.001f);
 		if (this.mDots != null)
 		{
 			for (int j = 0; j < this.mDots.Length; j++)
@@ -200,10 +200,10 @@ public class SelectPlayerManager : MonoBehaviour
 		this.mDots = new GameObject[this.mPlayerScreens.Length];
 		// Centres the row of dots on mDotCenter. For example, 5 dots with mDotPosDiff (1,0,0)
 		// start at center minus (2,0,0) and end at center plus (2,0,0).
-		Vector3 vector = this.mDotCenter.position - this.mDotPosDiff * (float)(this.mDots.Length - 1) / 2f;
+		Vector3 firstDotPosition = this.mDotCenter.position - this.mDotPosDiff * (this.mDots.Length - 1) / 2f;
 		for (int k = 0; k < this.mDots.Length; k++)
 		{
-			Vector3 position = vector + this.mDotPosDiff * (float)k;
+			Vector3 position = firstDotPosition + this.mDotPosDiff * k;
 			this.mDots[k] = (UnityEngine.Object.Instantiate(this.mDotTemplate, position, Quaternion.identity) as GameObject);
 			this.mDots[k].transform.parent = this.mDotCenter;
 			ButtonMakeScrollListScrollToItem componentInChildren = this.mDots[k].GetComponentInChildren<ButtonMakeScrollListScrollToItem>();
@@ -226,23 +226,23 @@ public class SelectPlayerManager : MonoBehaviour
 	{
 		if (this.mPlayerScreens != null)
 		{
-			float num = 100000f;
-			int num2 = -1;
+			float nearestDistance = 100000f;
+			int nearestIndex = -1;
 			for (int i = 0; i < this.mPlayerScreens.Length; i++)
 			{
 				if (this.mPlayerScreens[i] != null)
 				{
-					float magnitude = (this.mPlayerNearestThisIsSelected.position - this.mPlayerScreens[i].transform.position).magnitude;
-					if (magnitude < num)
+					float distance = (this.mPlayerNearestThisIsSelected.position - this.mPlayerScreens[i].transform.position).magnitude;
+					if (distance < nearestDistance)
 					{
-						num = magnitude;
-						num2 = i;
+						nearestDistance = distance;
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num2 >= 0 && num2 < this.mPlayerScreens.Length && this.mPlayerScreens[num2] != null)
+			if (nearestIndex >= 0 && nearestIndex < this.mPlayerScreens.Length && this.mPlayerScreens[nearestIndex] != null)
 			{
-				return this.mPlayerScreens[num2];
+				return this.mPlayerScreens[nearestIndex];
 			}
 		}
 		return null;
@@ -256,23 +256,23 @@ public class SelectPlayerManager : MonoBehaviour
 	{
 		if (this.mPlayerScreens != null)
 		{
-			float num = 100000f;
-			int num2 = -1;
+			float nearestDistance = 100000f;
+			int nearestIndex = -1;
 			for (int i = 0; i < this.mPlayerScreens.Length; i++)
 			{
 				if (this.mPlayerScreens[i] != null)
 				{
-					float magnitude = (this.mPlayerNearestThisIsSelected.position - this.mPlayerScreens[i].transform.position).magnitude;
-					if (magnitude < num)
+					float distance = (this.mPlayerNearestThisIsSelected.position - this.mPlayerScreens[i].transform.position).magnitude;
+					if (distance < nearestDistance)
 					{
-						num = magnitude;
-						num2 = i;
+						nearestDistance = distance;
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num2 >= 0 && num2 < this.mPlayerScreens.Length && this.mPlayerScreens[num2] != null)
+			if (nearestIndex >= 0 && nearestIndex < this.mPlayerScreens.Length && this.mPlayerScreens[nearestIndex] != null)
 			{
-				return num2;
+				return nearestIndex;
 			}
 		}
 		return -1;
@@ -282,36 +282,36 @@ public class SelectPlayerManager : MonoBehaviour
 	{
 		if (this.mPlayerScreens != null)
 		{
-			float num = 100000f;
-			int num2 = -1;
+			float nearestDistance = 100000f;
+			int nearestIndex = -1;
 			for (int i = 0; i < this.mPlayerScreens.Length; i++)
 			{
 				if (this.mPlayerScreens[i] != null)
 				{
-					float magnitude = (this.mPlayerNearestThisIsSelected.position - this.mPlayerScreens[i].transform.position).magnitude;
-					if (magnitude < num)
+					float distance = (this.mPlayerNearestThisIsSelected.position - this.mPlayerScreens[i].transform.position).magnitude;
+					if (distance < nearestDistance)
 					{
-						num = magnitude;
-						num2 = i;
+						nearestDistance = distance;
+						nearestIndex = i;
 					}
 				}
 			}
-			if (num2 >= 0 && num2 < this.mPlayerScreens.Length && this.mPlayerScreens[num2] != null)
+			if (nearestIndex >= 0 && nearestIndex < this.mPlayerScreens.Length && this.mPlayerScreens[nearestIndex] != null)
 			{
 				// Wraps around. Moving left from index 0 goes to the last player, and moving right
 				// from the last goes to index 0. This holds only for dir values of -1 or 1.
-				int num3 = num2 + dir;
-				if (num3 < 0)
+				int newIndex = nearestIndex + dir;
+				if (newIndex < 0)
 				{
-					num3 += this.mPlayerScreens.Length;
+					newIndex += this.mPlayerScreens.Length;
 				}
-				else if (num3 >= this.mPlayerScreens.Length)
+				else if (newIndex >= this.mPlayerScreens.Length)
 				{
-					num3 -= this.mPlayerScreens.Length;
+					newIndex -= this.mPlayerScreens.Length;
 				}
-				if (num3 >= 0 && num3 < this.mPlayerScreens.Length && this.mPlayerScreens[num3] != null)
+				if (newIndex >= 0 && newIndex < this.mPlayerScreens.Length && this.mPlayerScreens[newIndex] != null)
 				{
-					UIListItemContainer component = this.mPlayerScreens[num3].GetComponent<UIListItemContainer>();
+					UIListItemContainer component = this.mPlayerScreens[newIndex].GetComponent<UIListItemContainer>();
 					if (component != null)
 					{
 						this.mPlayerList.ScrollToItem(component, 0.2f);
@@ -341,11 +341,11 @@ public class SelectPlayerManager : MonoBehaviour
 		// The selection is read again when the user confirms, so the purchase uses whichever
 		// player is centred at that moment.
 		PlayerTemplate selectedPlayer = this.GetSelectedPlayer();
-		List<string> list = new List<string>();
-		list.Add(selectedPlayer.PlayerObject.mGUID);
+		List<string> itemGuids = new List<string>();
+		itemGuids.Add(selectedPlayer.PlayerObject.mGUID);
 		this.mPlayerBeingBought = selectedPlayer.PlayerObject;
 		this.mBoughtWithPoints = false;
-		WebServices.BuyItems(BoostPlayerManager.TmpSessionID, list, selectedPlayer.PlayerObject.mCoinCost).OnCompleteEvent = this.PlayerBuyRequestDone;
+		WebServices.BuyItems(BoostPlayerManager.TmpSessionID, itemGuids, selectedPlayer.PlayerObject.mCoinCost).OnCompleteEvent = this.PlayerBuyRequestDone;
 		SpinningFootballManager.IncreaseSpinningFootball();
 	}
 
