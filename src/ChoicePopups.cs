@@ -33,7 +33,7 @@ public class ChoicePopups : MonoBehaviour {
 	private float mDisplayDelay;
 	
 	void Awake () {
-		if(Local == (ChoicePopups)null){
+		if(Local == null){
 			Local = this;
 		}
 	}
@@ -42,7 +42,7 @@ public class ChoicePopups : MonoBehaviour {
 	/// Requests made before an instance exists are dropped.
 	/// </summary>
 	public static void RequestPopup(ChoicePopupRequest request){
-		if(Local == (ChoicePopups) null)
+		if(Local == null)
 			return;
 		if(Local.mRequests == null)
 			Local.mRequests = new Queue();
@@ -118,13 +118,13 @@ public class ChoicePopups : MonoBehaviour {
 	/// the delay.
 	/// </summary>
 	public static void ChooseA(){
-		if(Local.mA_Choice != (ChoiceDelegate)null)
+		if(Local.mA_Choice != null)
 			Local.mA_Choice();
 		Local.ClosePopup();
 	}
 	
 	public static void ChooseB(){
-		if(Local.mB_Choice != (ChoiceDelegate)null)
+		if(Local.mB_Choice != null)
 			Local.mB_Choice();
 		Local.ClosePopup();
 	}
