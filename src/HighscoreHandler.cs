@@ -27,17 +27,17 @@ public class HighscoreHandler
 		{
 			HighscoreHandler.LoadScores();
 		}
-		bool flag = false;
-		bool result = false;
+		bool inserted = false;
+		bool isNewHighscore = false;
 		for (int i = 0; i < HighscoreHandler.mScores.Length; i++)
 		{
 			if (HighscoreHandler.mScores[i] == null)
 			{
 				HighscoreHandler.mScores[i] = new ScoreListEntry(score, competitionName, DateTime.Now.ToString("yyyy-MM-dd"));
-				flag = true;
+				inserted = true;
 				if (i == 0)
 				{
-					result = true;
+					isNewHighscore = true;
 				}
 				break;
 			}
@@ -45,7 +45,7 @@ public class HighscoreHandler
 			{
 				if (i == 0)
 				{
-					result = true;
+					isNewHighscore = true;
 				}
 				// Shifts lower entries down; the tenth falls off.
 				for (int j = HighscoreHandler.mScores.Length - 1; j > i; j--)
@@ -53,15 +53,15 @@ public class HighscoreHandler
 					HighscoreHandler.mScores[j] = HighscoreHandler.mScores[j - 1];
 				}
 				HighscoreHandler.mScores[i] = new ScoreListEntry(score, competitionName, DateTime.Now.ToString("yyyy-MM-dd"));
-				flag = true;
+				inserted = true;
 				break;
 			}
 		}
-		if (flag)
+		if (inserted)
 		{
 			HighscoreHandler.SaveScores();
 		}
-		return result;
+		return isNewHighscore;
 	}
 
 	private static void SaveScores()
@@ -100,13 +100,13 @@ public class HighscoreHandler
 			return null;
 		}
 		ScoreListEntry scoreListEntry = new ScoreListEntry();
-		string[] array = data.Split(new char[]
+		string[] fields = data.Split(new char[]
 		{
 			"|"[0]
 		});
-		scoreListEntry.mScore = array[0];
-		scoreListEntry.mCompetitionName = array[1];
-		scoreListEntry.mDate = array[2];
+		scoreListEntry.mScore = fields[0];
+		scoreListEntry.mCompetitionName = fields[1];
+		scoreListEntry.mDate = fields[2];
 		// A non-numeric stored score makes int.Parse throw during loading.
 		scoreListEntry.mScoreValue = int.Parse(scoreListEntry.mScore);
 		return scoreListEntry;
