@@ -74,9 +74,9 @@ public class ScoreCalculator : MonoBehaviour {
 		if( swipe.sqrMagnitude == 0 )
             return 0;
 	
-		float length = Vector3.Project( (Vector3)swipe, (Vector3)mComparsionVectors[ (int)direction ] ).magnitude;			
+		float length = Vector3.Project( swipe, mComparsionVectors[ (int)direction ] ).magnitude;			
 		// Remove negative ( not swiped in direction ) values
-		length *= Vector3.Dot( (Vector3)swipe.normalized, (Vector3)mComparsionVectors[ (int)direction ] );
+		length *= Vector3.Dot( swipe.normalized, mComparsionVectors[ (int)direction ] );
 		
 		switch( direction )
 		{
