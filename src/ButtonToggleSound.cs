@@ -16,10 +16,10 @@ public class ButtonToggleSound : ButtonAction
 		}
 		// Music and sound effects both follow the music state: enabled music mutes everything,
 		// otherwise both are unmuted.
-		bool flag = EliasMusicManager.MusicEnabled;
-		EliasMusicManager.MuteMusic(flag);
-		SoundManager.Mute = flag;
-		if (flag)
+		bool mute = EliasMusicManager.MusicEnabled;
+		EliasMusicManager.MuteMusic(mute);
+		SoundManager.Mute = mute;
+		if (mute)
 		{
 			if (mOFF != null)
 			{
