@@ -16,13 +16,13 @@ public class AvailableLanguage
 	{
 		get
 		{
-			int num = 0;
-			num += (this.English ? 1 : 0);
-			num += (this.French ? 1 : 0);
-			num += (this.Portuguese ? 1 : 0);
-			num += (this.Spanish ? 1 : 0);
-			num += (this.Catalan ? 1 : 0);
-			return num + (this.Italian ? 1 : 0);
+			int count = 0;
+			count += (this.English ? 1 : 0);
+			count += (this.French ? 1 : 0);
+			count += (this.Portuguese ? 1 : 0);
+			count += (this.Spanish ? 1 : 0);
+			count += (this.Catalan ? 1 : 0);
+			return count + (this.Italian ? 1 : 0);
 		}
 	}
 }
