@@ -83,11 +83,11 @@ public class VeldeRiaNotifications : MonoBehaviour
 	}
 	private static void UpdateSubscriptionStatus()
 	{
-		string text = string.Empty;
-		text = VeldeRiaNotifications.mInstance.mAndroid.getPushToken();
+		string pushToken = string.Empty;
+		pushToken = VeldeRiaNotifications.mInstance.mAndroid.getPushToken();
 		// Without a push token nothing is sent and NotificationStatus keeps its value, so a later
 		// refresh tries again.
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(pushToken))
 		{
 			Debug.Log("No available push token");
 		}
@@ -95,11 +95,11 @@ public class VeldeRiaNotifications : MonoBehaviour
 		{
 			if (VeldeRiaNotifications.mWantNotifications)
 			{
-				WebServices.SubscribeToNotifications(text).OnCompleteEvent += new Action<WebResult>(VeldeRiaNotifications.OnSubcribed);
+				WebServices.SubscribeToNotifications(pushToken).OnCompleteEvent += new Action<WebResult>(VeldeRiaNotifications.OnSubcribed);
 			}
 			else
 			{
-				WebServices.UnsubscribeToNotifications(text).OnCompleteEvent += new Action<WebResult>(VeldeRiaNotifications.OnUnsubscribed);
+				WebServices.UnsubscribeToNotifications(pushToken).OnCompleteEvent += new Action<WebResult>(VeldeRiaNotifications.OnUnsubscribed);
 			}
 		}
 	}
