@@ -61,12 +61,12 @@ public class ArrowHandler : MonoBehaviour
 		{
 			position += new Vector3(Random.Range(-mDispersal.x, mDispersal.x), Random.Range(-mDispersal.y, mDispersal.y), 0);
 		}
-		GameObject obj = Instantiate(mArrowTemplate.gameObject, position, Quaternion.identity) as GameObject;
-		obj.SetActive(true);
-		Arrow arrow = obj.GetComponent<Arrow>();
+		GameObject arrowObject = Instantiate(mArrowTemplate.gameObject, position, Quaternion.identity) as GameObject;
+		arrowObject.SetActive(true);
+		Arrow arrow = arrowObject.GetComponent<Arrow>();
 		arrow.mDirection = mSet.mDirections[mSent];
 		// Directions run clockwise in 45 degree steps from right.
-		obj.transform.eulerAngles = new Vector3(0, 0, -45f * (int)arrow.mDirection);
+		arrowObject.transform.eulerAngles = new Vector3(0, 0, -45f * (int)arrow.mDirection);
 		mArrows.Add(arrow);
 		mSent++;
 	}
