@@ -50,10 +50,10 @@ public class Player : MonoBehaviour {
 					mUnlockSound.Play();
 				}
 				string shareKey = "PLA_U";
-				Dictionary<string, string> dic = new Dictionary<string, string>();
-				dic.Add( "<player name>", mName );
-				dic.Add( "<player index>", mPlayerIndex.ToString() );
-				SocialManager.ShareOnFacebook( shareKey, dic );
+				Dictionary<string, string> tags = new Dictionary<string, string>();
+				tags.Add( "<player name>", mName );
+				tags.Add( "<player index>", mPlayerIndex.ToString() );
+				SocialManager.ShareOnFacebook( shareKey, tags );
 			}
 		}
 	}
@@ -72,10 +72,10 @@ public class Player : MonoBehaviour {
 				mUnlockSound.Play();
 			}
 			string shareKey = "PLA_U";
-			Dictionary<string, string> dic = new Dictionary<string, string>();
-			dic.Add( "<player name>", mName );
-			dic.Add( "<player index>", mPlayerIndex.ToString() );
-			SocialManager.ShareOnFacebook( shareKey, dic );
+			Dictionary<string, string> tags = new Dictionary<string, string>();
+			tags.Add( "<player name>", mName );
+			tags.Add( "<player index>", mPlayerIndex.ToString() );
+			SocialManager.ShareOnFacebook( shareKey, tags );
 		}
 	}
 	
@@ -92,6 +92,6 @@ public class Player : MonoBehaviour {
 	/// <summary>
 	/// A bonus of 0 shows as 10/110, about 0.09, and a bonus of 100 fills the bar.
 	/// </summary>
-	public float PowerBar { get { return ( (float)mTimingBonus + 10.0f ) / 110.0f; } }
-	public float PrecisionBar { get { return ( (float)mAngleBonus + 10.0f ) / 110.0f; } }
+	public float PowerBar { get { return ( mTimingBonus + 10.0f ) / 110.0f; } }
+	public float PrecisionBar { get { return ( mAngleBonus + 10.0f ) / 110.0f; } }
 }
