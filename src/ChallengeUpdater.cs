@@ -24,9 +24,9 @@ public class ChallengeUpdater : MonoBehaviour
 				return new string[0];
 			}
 
-			List<object> list = Json.Deserialize(cached) as List<object>;
+			List<object> cachedList = Json.Deserialize(cached) as List<object>;
 
-			object[] objs = list.ToArray();
+			object[] objs = cachedList.ToArray();
 			string[] strings = new string[objs.Length];
 
 			for (int x = 0; x < strings.Length; ++x)
@@ -177,14 +177,14 @@ public class ChallengeUpdater : MonoBehaviour
 		}
 	}
 
-	private void HandleChallengeIds(List<object> getCh)
+	private void HandleChallengeIds(List<object> idList)
 	{
-		object[] ids = getCh.ToArray();
-		string[] challs = new string[ids.Length];
+		object[] ids = idList.ToArray();
+		string[] challengeIds = new string[ids.Length];
 
 		for (int x = 0; x < ids.Length; ++x)
 		{
-			challs[x] = ids[x] as string;
+			challengeIds[x] = ids[x] as string;
 		}
 
 		CachedChallenge[] cachedChalls = CachedChallenges;
@@ -194,17 +194,17 @@ public class ChallengeUpdater : MonoBehaviour
 
 		// Remove cached challenges that no longer exist
 
-		int count = 0;
+		int cachedIndex = 0;
 
 		// The index advances only when the entry is kept; after a removal the next entry moves
 		// into this slot and must be checked too.
-		while (count < cachedChalls.Length)
+		while (cachedIndex < cachedChalls.Length)
 		{
 			bool NoMatchFound = true;
 
-			for (int i = 0; i < challs.Length; ++i)
+			for (int i = 0; i < challengeIds.Length; ++i)
 			{
-				if (cachedChalls[count].mChallenge == challs[i])
+				if (cachedChalls[cachedIndex].mChallenge == challengeIds[i])
 				{
 					NoMatchFound = false;
 					break;
@@ -213,18 +213,18 @@ public class ChallengeUpdater : MonoBehaviour
 
 			if (NoMatchFound)
 			{
-				ArrayHelper.RemoveIndexFromArray(count, cachedChalls, out cachedChalls);
+				ArrayHelper.RemoveIndexFromArray(cachedIndex, cachedChalls, out cachedChalls);
 			}
 			else
 			{
-				++count;
+				++cachedIndex;
 			}
 		}
 
 
 		// Check to see what should be updated
 
-		for (int i = 0; i < challs.Length; ++i)
+		for (int i = 0; i < challengeIds.Length; ++i)
 		{
 			bool MatchFound = false;
 
@@ -232,19 +232,19 @@ public class ChallengeUpdater : MonoBehaviour
 			// the same ID a second time.
 			if(mForceUpdateAll)
 			{
-				getChallenges.Add(challs[i]);
+				getChallenges.Add(challengeIds[i]);
 				MatchFound = true;
 			}
 
 			for (int c = 0; c < cachedChalls.Length; ++c)
 			{
-				if (cachedChalls[c].mChallenge == challs[i])
+				if (cachedChalls[c].mChallenge == challengeIds[i])
 				{
 					MatchFound = true;
 										
 					if (cachedChalls[c].ShouldUpdate())
 					{
-						getChallenges.Add(challs[i]);
+						getChallenges.Add(challengeIds[i]);
 						break;
 					}
 				}
@@ -252,7 +252,7 @@ public class ChallengeUpdater : MonoBehaviour
 
 			if (!MatchFound)
 			{
-				getChallenges.Add(challs[i]);
+				getChallenges.Add(challengeIds[i]);
 			}
 		}
 
