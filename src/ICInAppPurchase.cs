@@ -78,8 +78,7 @@ public static class ICInAppPurchase
             return;
         }
 
-        var web = WebServices.ListMarketItems();
-        web.OnCompleteEvent += OnGotProducts;
+        WebServices.ListMarketItems().OnCompleteEvent += OnGotProducts;
     }
 
     private static void OnGotProducts(WebResult result)
@@ -113,17 +112,17 @@ public static class ICInAppPurchase
 
         if (OnGetSkus != null)
         {
-            var arr = new List<string>();
+            var skus = new List<string>();
             for(int i = 0; i < mMarketItems.Length; i++)
             {
                 if (!mMarketItems[i].Disabled)
                 {
                     // Disabled items are left out and IDs are trimmed before they are sent to the
                     // store query.
-                    arr.Add(mMarketItems[i].MarketID.Trim());
+                    skus.Add(mMarketItems[i].MarketID.Trim());
                 }
             }
-            OnGetSkus(arr.ToArray());
+            OnGetSkus(skus.ToArray());
             OnGetSkus = null;
         }
         
