@@ -148,7 +148,7 @@ public class GameLogic : MonoBehaviour
 			if (GameplayQuality.ResolutionIsLow)
 			{
 				// Integer halving happens before rounding, e.g. 1281 wide becomes 640.
-				Screen.SetResolution(Mathf.RoundToInt((float)(GameLogic.Instance.mOriginalWidth / 2)), Mathf.RoundToInt((float)(GameLogic.Instance.mOriginalHeight / 2)), true);
+				Screen.SetResolution(Mathf.RoundToInt(GameLogic.Instance.mOriginalWidth / 2), Mathf.RoundToInt(GameLogic.Instance.mOriginalHeight / 2), true);
 			}
 			// Indicators may be fewer than shots; extra shots simply get no indicator.
 			if (GameLogic.mShotIndex < GameLogic.Instance.mIndicators.Length)
