@@ -217,26 +217,26 @@ public class GameLogic : MonoBehaviour
 		}
 		GameLogic.ConfigScoreSummary();
 		// In a challenge a miss leads to the retry screen; practice misses go on to the summary.
-		bool flag = !string.IsNullOrEmpty(GameLogic.mSessionID) && GameLogic.mShotScore <= 0.0;
-		if (flag)
+		bool isChallengeMiss = !string.IsNullOrEmpty(GameLogic.mSessionID) && GameLogic.mShotScore <= 0.0;
+		if (isChallengeMiss)
 		{
 			MenuManager.GoToMenuScreen("_08Retry");
-			ScoreSummaryManager.ShotIndicator[] array = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
+			ScoreSummaryManager.ShotIndicator[] shotIndicators = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
 			// Shots past the indicators have none to read and keep the default look.
-			for (int i = 0; i < array.Length && i < GameLogic.Instance.mIndicators.Length; i++)
+			for (int i = 0; i < shotIndicators.Length && i < GameLogic.Instance.mIndicators.Length; i++)
 			{
-				array[i] = GameLogic.Instance.mIndicators[i].mLastIndicate;
+				shotIndicators[i] = GameLogic.Instance.mIndicators[i].mLastIndicate;
 			}
-			ScoreSummaryManager.IndicateShots(array);
+			ScoreSummaryManager.IndicateShots(shotIndicators);
 		}
 		else
 		{
-			ScoreSummaryManager.ShotIndicator[] array2 = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
-			for (int j = 0; j < array2.Length && j < GameLogic.Instance.mIndicators.Length; j++)
+			ScoreSummaryManager.ShotIndicator[] shotIndicators = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
+			for (int j = 0; j < shotIndicators.Length && j < GameLogic.Instance.mIndicators.Length; j++)
 			{
-				array2[j] = GameLogic.Instance.mIndicators[j].mLastIndicate;
+				shotIndicators[j] = GameLogic.Instance.mIndicators[j].mLastIndicate;
 			}
-			ScoreSummaryManager.IndicateShots(array2);
+			ScoreSummaryManager.IndicateShots(shotIndicators);
 			MenuManager.GoToMenuScreen("_09ScoreSummary");
 		}
 	}
@@ -250,17 +250,17 @@ public class GameLogic : MonoBehaviour
 		{
 			GameLogic.Instance.mIndicators[GameLogic.mShotIndex].Change((GameLogic.mShotScore <= 0.0) ? ScoreSummaryManager.ShotIndicator.FAIL : ScoreSummaryManager.ShotIndicator.GOAL);
 		}
-		bool flag = !string.IsNullOrEmpty(GameLogic.mSessionID) && GameLogic.mShotScore <= 0.0;
+		bool isChallengeMiss = !string.IsNullOrEmpty(GameLogic.mSessionID) && GameLogic.mShotScore <= 0.0;
 		if (scoreScreenConfig.showSummary)
 		{
-			if (flag)
+			if (isChallengeMiss)
 			{
-				ScoreSummaryManager.ShotIndicator[] array = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
-				for (int i = 0; i < array.Length && i < GameLogic.Instance.mIndicators.Length; i++)
+				ScoreSummaryManager.ShotIndicator[] shotIndicators = new ScoreSummaryManager.ShotIndicator[GameLogic.mSessionData.mShots.Length];
+				for (int i = 0; i < shotIndicators.Length && i < GameLogic.Instance.mIndicators.Length; i++)
 				{
-					array[i] = GameLogic.Instance.mIndicators[i].mLastIndicate;
+					shotIndicators[i] = GameLogic.Instance.mIndicators[i].mLastIndicate;
 				}
-				RetryController.SetRetryScreen(array, PriceManager.Get("7a393b14fabb4b0987f6e7e8f08377a8"));
+				RetryController.SetRetryScreen(shotIndicators, PriceManager.Get("7a393b14fabb4b0987f6e7e8f08377a8"));
 			}
 			else
 			{
@@ -431,29 +431,29 @@ public class GameLogic : MonoBehaviour
 				}
 				if (GameLogic.mScoreValidation.Data.ContainsKey("Credits"))
 				{
-					int num = int.Parse(GameLogic.mScoreValidation.Data["Credits"].ToString());
+					int serverCredits = int.Parse(GameLogic.mScoreValidation.Data["Credits"].ToString());
 					// A rise in credits is shown as a daily reward of the difference.
-					if (num > Wallet.Credits)
+					if (serverCredits > Wallet.Credits)
 					{
-						int num2 = num - Wallet.Credits;
-						Wallet.SetCredits(num);
-						ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_DAILY_REWARD_TILE"), PeldevioLanguageManager.Get("TOAST_DAILY_REWARD_DESC_PART_0") + " " + num2.ToString() + " " + PeldevioLanguageManager.Get("TOAST_DAILY_REWARD_DESC_PART_1"));
+						int creditsGained = serverCredits - Wallet.Credits;
+						Wallet.SetCredits(serverCredits);
+						ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_DAILY_REWARD_TILE"), PeldevioLanguageManager.Get("TOAST_DAILY_REWARD_DESC_PART_0") + " " + creditsGained.ToString() + " " + PeldevioLanguageManager.Get("TOAST_DAILY_REWARD_DESC_PART_1"));
 					}
 				}
-				int num3 = Mathf.RoundToInt((float)Math.Floor(GameLogic.mScore));
-				bool flag = HighscoreHandler.TestScore(num3, (!GameLogic.IsPractise) ? SelectChallengeManager.CurrentlySelectedChallengeName : "Practice");
+				int roundedScore = Mathf.RoundToInt((float)Math.Floor(GameLogic.mScore));
+				bool isNewHighscore = HighscoreHandler.TestScore(roundedScore, (!GameLogic.IsPractise) ? SelectChallengeManager.CurrentlySelectedChallengeName : "Practice");
 				// Beating a stored challenge highscore takes priority over the personal-highscore
 				// toast; a highscore of 0 counts as none.
-				bool flag2 = GameLogic.mScore > GameLogic.CurrentChallengeHighscore && GameLogic.CurrentChallengeHighscore > 0.0;
-				if (flag && !flag2)
+				bool isNewChallengeHighscore = GameLogic.mScore > GameLogic.CurrentChallengeHighscore && GameLogic.CurrentChallengeHighscore > 0.0;
+				if (isNewHighscore && !isNewChallengeHighscore)
 				{
 					ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_NEW_PERSONAL_HIGHSCORE_TITLE"), PeldevioLanguageManager.Get("TOAST_NEW_PERSONAL_HIGHSCORE_DESC"));
 					string key = "HSH_NH";
 					Dictionary<string, string> dictionary = new Dictionary<string, string>();
-					dictionary.Add("<score>", num3.ToString());
+					dictionary.Add("<score>", roundedScore.ToString());
 					SocialManager.ShareOnFacebook(key, dictionary);
 				}
-				if (flag2)
+				if (isNewChallengeHighscore)
 				{
 					ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_HIGHSCORE_TITLE"), PeldevioLanguageManager.Get("TOAST_NEW_CHALLENGE_HIGHSCORE_DESC"));
 					if (SupporterTitleHandler.SupporterTitleScore >= 600.0)
