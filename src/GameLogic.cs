@@ -295,10 +295,8 @@ public class GameLogic : MonoBehaviour
 			return;
 		}
 		GameLogic.mSessionDone = true;
-		double num = LikeServerScoreCalculator.EndSession();
-		GameLogic.mScore = num;
-		SessionResult sessionResult = LikeServerScoreCalculator.GetResult();
-		GameLogic.mSessionResult = sessionResult;
+		GameLogic.mScore = LikeServerScoreCalculator.EndSession();
+		GameLogic.mSessionResult = LikeServerScoreCalculator.GetResult();
 		// Submits only when there is at least one recorded shot and a positive total.
 		if (GameLogic.mSessionResult.mShots != null && GameLogic.mSessionResult.mShots[0] != null && GameLogic.mScore > 0.0)
 		{
@@ -448,10 +446,9 @@ public class GameLogic : MonoBehaviour
 				if (isNewHighscore && !isNewChallengeHighscore)
 				{
 					ToastManager.QueueToast(PeldevioLanguageManager.Get("TOAST_NEW_PERSONAL_HIGHSCORE_TITLE"), PeldevioLanguageManager.Get("TOAST_NEW_PERSONAL_HIGHSCORE_DESC"));
-					string key = "HSH_NH";
-					Dictionary<string, string> dictionary = new Dictionary<string, string>();
-					dictionary.Add("<score>", roundedScore.ToString());
-					SocialManager.ShareOnFacebook(key, dictionary);
+					Dictionary<string, string> tags = new Dictionary<string, string>();
+					tags.Add("<score>", roundedScore.ToString());
+					SocialManager.ShareOnFacebook("HSH_NH", tags);
 				}
 				if (isNewChallengeHighscore)
 				{
