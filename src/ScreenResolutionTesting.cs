@@ -31,7 +31,7 @@ public class ScreenResolutionTesting : MonoBehaviour {
 		}
 		GUI.skin.box.wordWrap = true;
 		GUI.skin.button.wordWrap = true;
-		float width = (float)Screen.width/(float)mResolution.Length;
+		float width = (float)Screen.width/mResolution.Length;
 		float height = Screen.height/10f;
 
 		float left = 0.0f;
