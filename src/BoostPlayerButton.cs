@@ -11,21 +11,21 @@ public class BoostPlayerButton
 	public SoundEffect mToggleOff;
 	
 	// 0 normal, 1 selected, 2 greyed
-	public void Switch(int swiss)
+	public void Switch(int state)
 	{
 		// Any value outside 0 to 2 hides all three looks; unassigned looks are skipped.
 		if(this.mNotSelected != null)
 		{
-			this.mNotSelected.SetActive(swiss == 0);
+			this.mNotSelected.SetActive(state == 0);
 		}
 		if(this.mSelected != null)
 		{
-			this.mSelected.SetActive(swiss == 1);
+			this.mSelected.SetActive(state == 1);
 		}
 		
 		if(this.mGrey != null)
 		{
-			this.mGrey.SetActive(swiss == 2);
+			this.mGrey.SetActive(state == 2);
 		}
 	}
 }
