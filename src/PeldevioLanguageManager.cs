@@ -18,9 +18,9 @@ public class PeldevioLanguageManager {
 	
 	public static string[] Keys{
 		get{
-			if (mCurrentLanguage == (Dictionary<string, string>)null)
+			if (mCurrentLanguage == null)
 				Load();
-			if (mCurrentLanguage == (Dictionary<string, string>)null)
+			if (mCurrentLanguage == null)
 				return new string[]{"NoDictionary"};
 			if (mKeys == null)
 				CreateKeyArray();
@@ -30,7 +30,7 @@ public class PeldevioLanguageManager {
 
 	public static string UsedLanguage{
 		get{
-			if (mCurrentLanguage == (Dictionary<string, string>)null)
+			if (mCurrentLanguage == null)
 				Load();
 			return mLanguageName;
 		}
@@ -77,13 +77,13 @@ public class PeldevioLanguageManager {
 	}
 	
 	public static string Get(string key){
-		if (key == (string)null)
+		if (key == null)
 			return "NULLKEY";
 		if(SyncedWebLanguageRequester.HasKey(key))
 			return SyncedWebLanguageRequester.Get(key);
-		if (mCurrentLanguage == (Dictionary<string, string>)null)
+		if (mCurrentLanguage == null)
 			Load();
-		if (mCurrentLanguage == (Dictionary<string, string>)null)
+		if (mCurrentLanguage == null)
 			return "LanguageFileMissing";
 		// A key missing from the current language falls back to the English text.
 		if(!mCurrentLanguage.ContainsKey(key)){
@@ -100,7 +100,7 @@ public class PeldevioLanguageManager {
 			return SyncedWebLanguageRequester.DefaultGet(key);
 		if (mDefaultLanguage == null)
 			LoadDefaultLanguage();
-		if (mDefaultLanguage == (Dictionary<string, string>)null)
+		if (mDefaultLanguage == null)
 			return "LanguageFileMissing";
 		if(!mDefaultLanguage.ContainsKey(key)){
 			DebugManager.Log("PeldevioLang","Default Key not found: "+(key == null ? "NULL" : key));
@@ -116,8 +116,7 @@ public class PeldevioLanguageManager {
 	}
 	
 	static private bool GameHasLanguage(string Language){
-		string[] keys = TeamCentralControl.AvailableLanguages;
-		foreach(string s in keys)
+		foreach(string s in TeamCentralControl.AvailableLanguages)
 			if(s == Language)
 				return true;
 		return false;
