@@ -50,7 +50,7 @@ public class TextGetTag : MonoBehaviour {
 		
 		for(int i = 0; i < instances.Length; i++){
 			// Destroyed Unity objects compare equal to null here, so stale entries are skipped.
-			if(instances[i] != (TextGetTag)null)
+			if(instances[i] != null)
 				instances[i].UpdateText();
 		}
 	}
