@@ -35,7 +35,7 @@ public class ParticleControllerUI : MonoBehaviour {
 		GUI.skin.button.wordWrap = true;
 		// Buttons split the screen width evenly; with 4 systems on a 1000-pixel screen each is 250
 		// wide.
-		float width = (float)Screen.width/(float)mParticles.Length;
+		float width = (float)Screen.width/mParticles.Length;
 		float height = Screen.height/10f;
 		
 		float left = 0.0f;
@@ -55,7 +55,7 @@ public class ParticleControllerUI : MonoBehaviour {
 
 		// The slider takes the left four fifths of the bottom strip and the value box takes the
 		// remaining fifth.
-		width = 4.0f*(float)Screen.width/5.0f;
+		width = 4.0f*Screen.width/5.0f;
 		float old = mEmission;
 		mEmission = GUI.HorizontalSlider(new Rect(0.0f, Screen.height - height, width, height), mEmission, mMinEmission, mMaxEmission);
 		GUI.Box(new Rect(width, Screen.height - height, Screen.width - width, height), mEmission.ToString());
