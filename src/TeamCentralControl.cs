@@ -432,13 +432,13 @@ public class TeamCentralControl : MonoBehaviour
 			// ["English", "Spanish"]. These six checks must use the same flags as
 			// NumberOfUsedLanguages, or the array is overrun or left with nulls.
 			TeamCentralControl.AvailableLanguages = new string[this.mAvailableLanguages.NumberOfUsedLanguages];
-			int num = 0;
-			num = this.CheckLangAvail(this.mAvailableLanguages.English, "English", num);
-			num = this.CheckLangAvail(this.mAvailableLanguages.French, "French", num);
-			num = this.CheckLangAvail(this.mAvailableLanguages.Portuguese, "Portuguese", num);
-			num = this.CheckLangAvail(this.mAvailableLanguages.Spanish, "Spanish", num);
-			num = this.CheckLangAvail(this.mAvailableLanguages.Catalan, "Catalan", num);
-			num = this.CheckLangAvail(this.mAvailableLanguages.Italian, "Italian", num);
+			int nextIndex = 0;
+			nextIndex = this.CheckLangAvail(this.mAvailableLanguages.English, "English", nextIndex);
+			nextIndex = this.CheckLangAvail(this.mAvailableLanguages.French, "French", nextIndex);
+			nextIndex = this.CheckLangAvail(this.mAvailableLanguages.Portuguese, "Portuguese", nextIndex);
+			nextIndex = this.CheckLangAvail(this.mAvailableLanguages.Spanish, "Spanish", nextIndex);
+			nextIndex = this.CheckLangAvail(this.mAvailableLanguages.Catalan, "Catalan", nextIndex);
+			nextIndex = this.CheckLangAvail(this.mAvailableLanguages.Italian, "Italian", nextIndex);
 		}
 	}
 	/// <summary>
