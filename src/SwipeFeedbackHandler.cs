@@ -49,11 +49,11 @@ public class SwipeFeedbackHandler : MonoBehaviour
             return;
         }
 
-        var screenPos = mCam.ScreenToWorldPoint(Input.mousePosition);
+        var worldPos = mCam.ScreenToWorldPoint(Input.mousePosition);
         // Keeps the trail on the z=0 plane.
-        screenPos.z = 0;
-        var diff = screenPos - mTrans.position;
-        mTrans.position = screenPos;
+        worldPos.z = 0;
+        var diff = worldPos - mTrans.position;
+        mTrans.position = worldPos;
 
         // A zero difference would give LookRotation no direction, so the rotation is only set on
         // movement.
