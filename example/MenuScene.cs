@@ -223,7 +223,7 @@ public static partial class Scenes
 		To(main, "AboutButton", "_14About", "About");
 		ActionButton<OpenWebPage>(main, "SupportButton", o => Label(o.gameObject, "Text", "Support"));
 		Go(main, "FacebookPageButton", () => Application.OpenURL(TeamCentralControl.FacebookURL), "Facebook");
-		var toggle = ActionButton<ButtonToggleSound>(main, "SoundButton", t => { t.XXX = Label(main, "SoundOff", "Sound off").gameObject; t.mON = Sfx(1); t.mOFF = Sfx(2); });
+		var toggle = ActionButton<ButtonToggleSound>(main, "SoundButton", t => { t.mMutedLook = Label(main, "SoundOff", "Sound off").gameObject; t.mON = Sfx(1); t.mOFF = Sfx(2); });
 		Label(toggle.gameObject, "Text", "Sound");
 		Add<SignUpButtonManager>(main, m =>
 		{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ButtonToggleSound : ButtonAction
 {
-	public GameObject XXX;
+	public GameObject mMutedLook;
 
 	public SoundEffect mON;
 
@@ -34,10 +34,10 @@ public class ButtonToggleSound : ButtonAction
 
 	private void Update()
 	{
-		// XXX is shown exactly while sound is muted, rechecked every frame.
-		if (XXX.activeSelf != SoundManager.Mute)
+		// mMutedLook is shown exactly while sound is muted, rechecked every frame.
+		if (mMutedLook.activeSelf != SoundManager.Mute)
 		{
-			XXX.SetActive(SoundManager.Mute);
+			mMutedLook.SetActive(SoundManager.Mute);
 		}
 	}
 }
