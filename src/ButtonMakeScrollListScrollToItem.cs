@@ -30,7 +30,7 @@ public class ButtonMakeScrollListScrollToItem : ButtonAction
 	/// <summary>
 	/// Same scroll as InputAction, without the event or button check.
 	/// </summary>
-	public void BLARGH()
+	public void ScrollToItem()
 	{
 		if (!(mScrollList == null))
 		{
