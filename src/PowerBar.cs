@@ -69,11 +69,11 @@ public class PowerBar : MonoBehaviour {
     /// <param name="powerTarget">The target on the power meter, ranging from 0 to 1.</param>
     public static void Initiate(int swipeCount, double powerTarget) {
         if (Instance != null) {
-            Instance.LSetSwipeCount(swipeCount, powerTarget);
+            Instance.LInitiate(swipeCount, powerTarget);
         }
     }
 
-    private void LSetSwipeCount(int swipeCount, double powerTarget) {
+    private void LInitiate(int swipeCount, double powerTarget) {
         mBar.Value = 0;
         mTargetPower = powerTarget;
         // The indicator is placed along the bar from its left edge in proportion to target/max,
