@@ -17,11 +17,11 @@ public class VeldeRiaNotifications : MonoBehaviour
 		get
 		{
 			// A missing key reads as 0, meaning not subscribed.
-			return PlayerPrefs.GetInt("NotificationStatus", 0) == 1;
+			return PlayerPrefs.GetInt(NOTIFICATION_STATUS_KEY, 0) == 1;
 		}
 		set
 		{
-			PlayerPrefs.SetInt("NotificationStatus", (!value) ? 0 : 1);
+			PlayerPrefs.SetInt(NOTIFICATION_STATUS_KEY, (!value) ? 0 : 1);
 		}
 	}
 	public static bool WantNotifications
