@@ -7,7 +7,7 @@ public class LolPool : MonoBehaviour
 {
 	public GameObject mObjectTemplate;
 	public int defaultAmount = 10;
-	private PoolObject[] cats;
+	private PoolObject[] poolObjects;
 	
 	[HideInInspector]
 	public bool resistReleaseAll;
@@ -25,13 +25,13 @@ public class LolPool : MonoBehaviour
 		stayAlive = true;
 		// Objects created later are also kept alive because GetObj and Reset check stayAlive.
 		DontDestroyOnLoad(gameObject);
-		if (cats != null)
+		if (poolObjects != null)
 		{
-			for (int i=0; i < cats.Length; i++)
+			for (int i=0; i < poolObjects.Length; i++)
 			{
-				if (cats[i].obj != null)
+				if (poolObjects[i].obj != null)
 				{
-					DontDestroyOnLoad(cats[i].obj);
+					DontDestroyOnLoad(poolObjects[i].obj);
 				}
 			}
 		}
@@ -39,13 +39,13 @@ public class LolPool : MonoBehaviour
 	
 	public void Vanish()
 	{
-		if (cats != null)
+		if (poolObjects != null)
 		{
-			for (int i=0; i < cats.Length; i++)
+			for (int i=0; i < poolObjects.Length; i++)
 			{
-				if (cats[i].obj != null)
+				if (poolObjects[i].obj != null)
 				{
-					Destroy(cats[i].obj);
+					Destroy(poolObjects[i].obj);
 				}
 			}
 		}
@@ -61,43 +61,43 @@ public class LolPool : MonoBehaviour
 	
 	public void Reset()
 	{
-		if (cats != null)
+		if (poolObjects != null)
 		{
-			for (int i=0; i < cats.Length; i++)
+			for (int i=0; i < poolObjects.Length; i++)
 			{
-				if (cats[i].obj != null)
+				if (poolObjects[i].obj != null)
 				{
-					Destroy(cats[i].obj);
+					Destroy(poolObjects[i].obj);
 				}
 			}
 		}
 		
 		// Destroys all existing objects, even ones in use, before rebuilding the pool at
 		// defaultAmount.
-		cats = new PoolObject[defaultAmount];
+		poolObjects = new PoolObject[defaultAmount];
 		for (int i= 0; i < defaultAmount; i++)
 		{
-			cats[i] = new PoolObject();
-			cats[i].available = true;
-			cats[i].obj = Instantiate(mObjectTemplate, Vector3.zero, Quaternion.identity) as GameObject;
-			cats[i].obj.SetActive(false);
-			cats[i].obj.transform.parent = transform;
+			poolObjects[i] = new PoolObject();
+			poolObjects[i].available = true;
+			poolObjects[i].obj = Instantiate(mObjectTemplate, Vector3.zero, Quaternion.identity) as GameObject;
+			poolObjects[i].obj.SetActive(false);
+			poolObjects[i].obj.transform.parent = transform;
 			if (stayAlive)
 			{
-				DontDestroyOnLoad(cats[i].obj);
+				DontDestroyOnLoad(poolObjects[i].obj);
 			}
 		}
 	}
 	
 	public GameObject GetObj()
 	{
-		for (int i=0; i < cats.Length; i++)
+		for (int i=0; i < poolObjects.Length; i++)
 		{
-			if (cats[i].available)
+			if (poolObjects[i].available)
 			{
-				cats[i].available = false;
+				poolObjects[i].available = false;
 				
-				return cats[i].obj;
+				return poolObjects[i].obj;
 			}
 		}
 		
@@ -112,7 +112,7 @@ public class LolPool : MonoBehaviour
 		{
 			DontDestroyOnLoad(p.obj);
 		}
-		ArrayHelper.AddObjectToArray(p, cats, out cats);
+		ArrayHelper.AddObjectToArray(p, poolObjects, out poolObjects);
 		
 		return p.obj;
 	
@@ -121,19 +121,19 @@ public class LolPool : MonoBehaviour
 	public void ReleaseObj(GameObject cat)
 	{
 		bool needclean = false;
-		for (int i= 0; i < cats.Length; i++)
+		for (int i= 0; i < poolObjects.Length; i++)
 		{
-			if (cats[i].obj == cat)
+			if (poolObjects[i].obj == cat)
 			{
-				cats[i].obj.SetActive(false);
-				cats[i].available = true;
+				poolObjects[i].obj.SetActive(false);
+				poolObjects[i].available = true;
 				
 				// While the pool is larger than its default size, released objects are destroyed
 				// instead of being kept.
-				if (cats.Length > defaultAmount)
+				if (poolObjects.Length > defaultAmount)
 				{
-					Destroy(cats[i].obj);
-					ArrayHelper.RemoveIndexFromArray(i, cats, out cats);
+					Destroy(poolObjects[i].obj);
+					ArrayHelper.RemoveIndexFromArray(i, poolObjects, out poolObjects);
 					needclean = true;
 				}
 				
@@ -150,12 +150,12 @@ public class LolPool : MonoBehaviour
 	
 	private void CleanUp()
 	{
-		for (int i= 0; i < cats.Length;)
+		for (int i= 0; i < poolObjects.Length;)
 		{
-			if (!cats[i].available)
+			if (!poolObjects[i].available)
 			{
-				Destroy(cats[i].obj);
-				ArrayHelper.RemoveIndexFromArray(i, cats, out cats);
+				Destroy(poolObjects[i].obj);
+				ArrayHelper.RemoveIndexFromArray(i, poolObjects, out poolObjects);
 			}
 			else
 			{
@@ -168,12 +168,12 @@ public class LolPool : MonoBehaviour
 	{
 		if (!resistReleaseAll)
 		{
-			for (int i= 0; i < cats.Length; i++)
+			for (int i= 0; i < poolObjects.Length; i++)
 			{
 				// Skipped for the shared music pool so a general release does not stop playing
 				// tracks.
-				cats[i].obj.SetActive(false);
-				cats[i].available = true;
+				poolObjects[i].obj.SetActive(false);
+				poolObjects[i].available = true;
 			}
 		}
 	}
